@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class NodeControl : MonoBehaviour
+{
+    public static NodeControl instance;
+    GameObject LeaderNode;
+    GameObject ObstacleNode;
+
+    private int next;
+    private int num;
+    private List<int> LeaderNums=new List<int>();
+    private List<int> ObNums = new List<int>();
+    private void Awake()
+    {
+        instance = this;
+        Init();
+    }
+    // Start is called before the first frame update
+    void Start()
+    {
+        num = transform.childCount;
+    }
+
+    public Transform RandomOneKinfeNode()
+    {
+        int i = Random.Range(0, transform.childCount);
+        return transform.GetChild(i);
+    }
+    public Transform RandomContentNode()
+    {
+        next += 1;
+        if (next%3==0)
+        {
+            num -= 1;
+        }
+        int i = Random.Range(0, num);
+        return transform.GetChild(i);
+    }
+
+    public void RandomKinfeNode(int leaderNum)
+    {
+        for (int i = 0; i < leaderNum; i++)
+        {
+            var num = Random.Range(0, transform.childCount);
+            if (transform.GetChild(num).gameObject.activeSelf)
+            {
+                i--;
+            }
+            else
+            {
+                transform.GetChild(num).gameObject.SetActive(true);
+            }
+        }
+    }
+
+    public Transform RandomOneLeaderNode()
+    {
+        int num = 0;
+        int i = 0;
+
+        num = Random.Range(0, LeaderNums.Count);
+        i = LeaderNums[num];
+        LeaderNums.RemoveAt(num);
+        return LeaderNode.transform.GetChild(i);
+    }
+    public Transform RandomOneObstacleNodeNode()
+    {
+        int num = 0;
+        int i = 0;
+
+        num = Random.Range(0, ObNums.Count);
+        i = ObNums[num];
+        ObNums.RemoveAt(num);
+        return ObstacleNode.transform.GetChild(i);
+    }
+    void Init()
+    {
+        LeaderNode = GameObject.Find("LeaderNodes");
+        ObstacleNode= GameObject.Find("ObstacleNodes");
+        for (int i = 0; i < LeaderNode.transform.childCount; i++)
+        {
+            LeaderNums.Add(i);
+        }
+        for (int i = 0; i < ObstacleNode.transform.childCount; i++)
+        {
+            ObNums.Add(i);
+        }
+    }
+}

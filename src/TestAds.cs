@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class TestAds : MonoBehaviour
+{
+    public Button LoadRewardAdsBtn;
+    public Button ShowRewardAdsBtn;
+    public Button ShowBannerAds;
+    public Button LoadInterstitialAdsBtn;
+    public Button ShowInterstitialAdsBtn;
+
+    private void Awake() {
+        SdkTools.AdsManager.Instance.Init();
+    }
+    private void Start() {
+        if (LoadRewardAdsBtn != null) {
+            LoadRewardAdsBtn.onClick.AddListener(OnLoadRewardAdsClick);
+        }
+        if (ShowRewardAdsBtn != null) {
+            ShowRewardAdsBtn.onClick.AddListener(OnShowRewardAdsClick);
+        }
+        if (ShowBannerAds != null) {
+            ShowBannerAds.onClick.AddListener(OnShowBannerAdsClick);
+        }
+        if (LoadInterstitialAdsBtn != null) {
+            LoadInterstitialAdsBtn.onClick.AddListener(OnLoadInterstitialAdsClick);
+        }
+        if (ShowInterstitialAdsBtn != null) {
+            ShowInterstitialAdsBtn.onClick.AddListener(OnShowInterstitialAdsClick);
+        }
+
+    }
+
+    private void OnLoadRewardAdsClick() {
+    }
+    private void OnShowRewardAdsClick() {
+    }
+    private void OnShowBannerAdsClick() {
+    }
+    private void OnLoadInterstitialAdsClick() {
+    }
+    private void OnShowInterstitialAdsClick() {
+    }
+}
