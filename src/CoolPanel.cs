@@ -514,7 +514,7 @@ public class CoolPanel : MonoBehaviour
 				text2 = j + string.Empty;
 			}
 		}
-		SdkTools.ReporterManager.Instance.TrackEvent("Unlock_Weapon", "weaponStr", string.Empty);
-		SdkTools.ReporterManager.Instance.TrackEvent("Unlock_Role", "roleStr", string.Empty);
+		SdkTools.ReporterManager.Instance.TrackEvent("Unlock_Weapon", text, string.Empty);
+		SdkTools.ReporterManager.Instance.TrackEvent("Unlock_Role", text2, string.Empty);
 	}
 }

@@ -372,7 +372,7 @@ public class InGame : MonoBehaviour
         {
             for (int j = leader.Length - 1; j > 0; j--)
             {
-                if (leader[j].center.KinfeNum > leader[i].center.KinfeNum)
+                if (leader[j].center.KinfeNum > leader[j - 1].center.KinfeNum)
                 {
                     Leader temp = leader[j];
                     leader[j] = leader[j - 1];
@@ -473,6 +473,11 @@ public class InGame : MonoBehaviour
     void InvokKillNum()
     {
         killImg.SetActive(false);
+    }
+
+    void InvokTheKill()
+    {
+        theKillImg.SetActive(false);
     }
 
     void AdsInint()

@@ -142,7 +142,7 @@ public class Leader : MonoBehaviour
             var kinfe = other.GetComponent<KinfeControl>();
             if (kinfe != null)
             {
-                if (kinfe.state == KinfeState.Normal && other.gameObject.layer == LayerMask.NameToLayer("Normal"))
+                if (kinfe.state == KinfeState.normal && other.gameObject.layer == LayerMask.NameToLayer("Normal"))
                 {
                     ReplaceKinfeTexture(other);
                 }
@@ -285,7 +285,7 @@ public class Leader : MonoBehaviour
                 else if (hit[i].collider.tag.Contains("Kinfe"))
                 {
                     kinfe = nodeG.transform.GetComponent<KinfeControl>();
-                    if (kinfe.state != KinfeState.Normal)
+                    if (kinfe.state != KinfeState.normal)
                     {
                         //攻击
                         if (levelNum==0)

@@ -155,7 +155,7 @@ public class MainManager : MonoBehaviour
 		SoundController.Instance.IsOpen = false;
 		SoundController.Instance.CloseMusic("Bg");
 		closeMusicBtn.gameObject.SetActive(true);
-		SdkTools.ReporterManager.Instance.TrackEvent("Speed_Hlep_Click", "", "");
+		SdkTools.ReporterManager.Instance.TrackEvent("Setting_Sound_Click", "", "");
 
 		PlayerPrefs.SetInt("Music", 0);
 	}
@@ -167,7 +167,7 @@ public class MainManager : MonoBehaviour
 		closeMusicBtn.gameObject.SetActive(false);
 		openMusicBtn.gameObject.SetActive(true);
 
-		SdkTools.ReporterManager.Instance.TrackEvent("Speed_Hlep_Click", "", "");
+		SdkTools.ReporterManager.Instance.TrackEvent("Setting_Sound_Click", "", "");
 		PlayerPrefs.SetInt("Music", 1);
 	}
 

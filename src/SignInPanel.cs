@@ -473,7 +473,7 @@ public class SignInPanel : MonoBehaviour
                 }
                 else
                 {
-                    SettingGrade(300);
+                    SettingGrade(30);
                 }
                 SignInControl(i);
                 break;

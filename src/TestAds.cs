@@ -33,13 +33,18 @@ public class TestAds : MonoBehaviour
     }
 
     private void OnLoadRewardAdsClick() {
+        SdkTools.AdsManager.Instance.LoadRewardAds(SdkTools.AdsDefine.SlotIdDefine.rewardId1);
     }
     private void OnShowRewardAdsClick() {
+        SdkTools.AdsManager.Instance.ShowRewardAds(SdkTools.AdsDefine.SlotIdDefine.rewardId1);
     }
     private void OnShowBannerAdsClick() {
+        SdkTools.AdsManager.Instance.ShowBannerAds(SdkTools.AdsDefine.SlotIdDefine.bannerId1, 0);
     }
     private void OnLoadInterstitialAdsClick() {
+        SdkTools.AdsManager.Instance.LoadInterstitialAds(SdkTools.AdsDefine.SlotIdDefine.interstitialId1);
     }
     private void OnShowInterstitialAdsClick() {
+        SdkTools.AdsManager.Instance.ShowInterstitialAds(SdkTools.AdsDefine.SlotIdDefine.interstitialId1);
     }
 }

@@ -1,5 +1,6 @@
 /*
- * Holds the reward ad slot ids that AdsManager loads at startup.
+ * Holds the ad slot ids: the three reward slots that AdsManager loads at startup, and the
+ * interstitial and banner slots that TestAds loads and shows.
  */
 namespace SdkTools
 {
@@ -10,6 +11,8 @@ namespace SdkTools
             public const string rewardId1 = "21555";
             public const string rewardId2 = "21556";
             public const string rewardId3 = "21601";
+            public const string interstitialId1 = "21602";
+            public const string bannerId1 = "21603";
         }
     }
 }
