@@ -11,6 +11,17 @@ public static class VXAds
         Console.WriteLine("[Ads] InitializeSDK(" + objName + ")");
         return true;
     }
+
+    /// <summary>For tests: no slot of any kind ready and no handler attached.</summary>
+    public static void Reset()
+    {
+        VXRewardsAds.Reset();
+        VXInterstitialAds.Reset();
+        VXBannerAds.onLoadSuccessHandler = null;
+        VXBannerAds.onLoadErrorHandler = null;
+        VXBannerAds.onClickedHandler = null;
+        VXBannerAds.onCloseHandler = null;
+    }
 }
 
 public static class VXRewardsAds
@@ -25,6 +36,17 @@ public static class VXRewardsAds
     public static Action<string> onShowHandler;
     public static Action<string, bool> onCloseHandler;
     public static Action<string, string> onShowErrorHandler;
+
+    internal static void Reset()
+    {
+        ready.Clear();
+        ViewerClosesEarly = false;
+        onLoadSuccessHandler = null;
+        onLoadErrorHandler = null;
+        onShowHandler = null;
+        onCloseHandler = null;
+        onShowErrorHandler = null;
+    }
 
     public static bool IsAdReady(string objName, string slotId) { return ready.Contains(slotId); }
 
@@ -56,6 +78,15 @@ public static class VXInterstitialAds
     public static Action<string, string> onLoadErrorHandler;
     public static Action<string> onCloseHandler;
     public static Action<string> onClickedHandler;
+
+    internal static void Reset()
+    {
+        ready.Clear();
+        onLoadSuccessHandler = null;
+        onLoadErrorHandler = null;
+        onCloseHandler = null;
+        onClickedHandler = null;
+    }
 
     public static bool IsAdReady(string objName, string slotId) { return ready.Contains(slotId); }
 
