@@ -251,6 +251,7 @@ public static class Scenes
                 kinfe.layer = normal;
                 kinfe.transform.localPosition = new Vector3(k * 1.3f - 1.3f, 0, 0);
                 kinfe.GetComponent<BoxCollider2D>().isTrigger = true;
+                kinfe.GetComponent<KinfeControl>().state = KinfeState.normal;
             }
         }
         GameObject leaderNodes = new GameObject("LeaderNodes");
