@@ -146,6 +146,7 @@ public static class Scenes
             GameObject kinfe = new GameObject("Kinfe" + i, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(KinfeControl));
             kinfe.tag = "Kinfe";
             kinfe.GetComponent<BoxCollider2D>().size = new Vector2(1f, 0.25f);
+            kinfe.GetComponent<KinfeControl>().state = KinfeState.normal;
             GameObject body = Obj("Body", kinfe.transform, 0, 0);
             Spr("Sprite", body.transform, "weapon" + i);
             Spr("Light1", body.transform, "light");
@@ -251,7 +252,6 @@ public static class Scenes
                 kinfe.layer = normal;
                 kinfe.transform.localPosition = new Vector3(k * 1.3f - 1.3f, 0, 0);
                 kinfe.GetComponent<BoxCollider2D>().isTrigger = true;
-                kinfe.GetComponent<KinfeControl>().state = KinfeState.normal;
             }
         }
         GameObject leaderNodes = new GameObject("LeaderNodes");

@@ -251,10 +251,11 @@ public class Leader : MonoBehaviour
         center.gameObject.SetActive(false);
         if (IsDead)
         {
-            for (int i = 0; i < center.transform.childCount; i++)
+            for (int i = center.transform.childCount - 1; i >= 0; i--)
             {
                 kinfe = center.transform.GetChild(i).GetComponent<KinfeControl>();
                 kinfe.IsDead = true;
+                kinfe.transform.parent = null;
             }
             center.KinfeNum = 0;
         }

@@ -19,6 +19,8 @@ static class World
         Reporter.Events.Clear();
         TalkingDataPlugin.Events.Clear();
         AndroidJavaObject.Calls.Clear();
+        CenterPos.isVibrate = false;
+        CenterPos.f = 0;
         typeof(AdsManager).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ((IDictionary)typeof(MsgDispatcher).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }

@@ -1,0 +1,341 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class RoundTests
+{
+    static string Text(string name) { return World.Get<Text>(name).text; }
+    static PlayerControl Player { get { return World.Get<PlayerControl>("Player"); } }
+    static Leader Leader(int n) { return World.Get<Leader>("Leader" + n); }
+    static Leader[] Leaders { get { return Object.FindObjectsOfType<Leader>(); } }
+    static int ActivePiles { get { return World.Find("Nodes").transform.Cast<Transform>().Count(p => p.gameObject.activeSelf); } }
+
+    /// <summary>A round at that rank, repeatable by the seed; the reward slots load first when asked.</summary>
+    static void StartRound(int level = 0, int seed = 1, bool adsLoaded = false)
+    {
+        World.Fresh();
+        PlayerPrefs.SetInt("Game", 1);
+        PlayerPrefs.SetInt("Level", level);
+        PlayerPrefs.SetInt("isGrade", level);
+        PlayerPrefs.SetString("Name", "Ada");
+        PlayerPrefs.SetInt("Music", 1);
+        PlayerPrefs.SetString("Time", System.DateTime.Now.ToString());
+        World.Menu(adsLoaded);
+        Random.InitState(seed);
+        World.Click("Play");
+    }
+
+    /// <summary>No one dies, so that the round runs on.</summary>
+    static void ProtectAll()
+    {
+        Player.IsProtect = true;
+        foreach (Leader l in Leaders)
+        {
+            l.IsProtect = true;
+        }
+    }
+
+    /// <summary>After the round's first frame, the leaders stand still along the top edge, away
+    /// from the player and the knife piles.</summary>
+    static void Freeze()
+    {
+        Engine.Step();
+        int n = 0;
+        foreach (Leader l in Leaders)
+        {
+            l.enabled = false;
+            l.transform.position = new Vector3(-10 + 4 * n++, 13, 0);
+        }
+    }
+
+    /// <summary>Gives the leader that many knives and lets its ring count them.</summary>
+    static void SetKnives(Leader l, int count)
+    {
+        Transform ring = l.center.transform;
+        for (int i = count; i < ring.childCount; i++)
+        {
+            Object.Destroy(ring.GetChild(i).gameObject);
+        }
+        for (int i = ring.childCount; i < count; i++)
+        {
+            GameObject kinfe = Object.Instantiate(MyScriptsSaveData.GetManagerVars().kinfes[0].kinfePrb, ring);
+            kinfe.name = "Kinfe0";
+            kinfe.layer = l.gameObject.layer;
+        }
+        Engine.Run(0.05f);
+    }
+
+    /// <summary>Puts the leader's body across the player's first knife.</summary>
+    static void IntoPlayersRing(Leader l)
+    {
+        Vector3 p = Player.transform.position;
+        Vector3 knife = Player.center.transform.GetChild(0).position;
+        Vector3 d = knife - p;
+        d.z = 0;
+        l.transform.position = p + d.normalized * 1.6f;
+    }
+
+    [Fact]
+    public void ARoundStartsWithLeadersObstaclesPropsPilesRankingAndIndicators()
+    {
+        StartRound(level: 1, seed: 2);
+        MyScriptsSaveData data = MyScriptsSaveData.GetManagerVars();
+        Leader[] leaders = Enumerable.Range(1, 7).Select(Leader).ToArray();
+        Assert.Equal(7, Leaders.Length);
+        foreach (Leader l in leaders)
+        {
+            Assert.Equal(LayerMask.NameToLayer(l.name), l.gameObject.layer);
+            Assert.Contains(l.center.Name, data.nameStr);
+            Assert.InRange(l.center.transform.childCount, l.levelNum == 0 ? 2 : 4, l.levelNum == 0 ? 3 : 7);
+        }
+        Assert.Equal(4, leaders.Count(l => l.levelNum == 0));
+        Assert.Equal(3, World.Find("Obstacles").transform.childCount);
+        Assert.Equal(5, Object.FindObjectsOfType<Prop>().Length);
+        Assert.Equal(3, ActivePiles);
+        string ground = World.Get<SpriteRenderer>("Ground").sprite.name;
+        Assert.Equal("wall" + ground.Substring(2), World.Get<SpriteRenderer>("WallTopSprite").sprite.name);
+        Engine.Step();
+        Assert.Equal(8, World.Find("Ranking").transform.childCount);
+        Assert.Equal("Ada", World.Find("Ranking").transform.GetChild(0).GetChild(2).GetComponent<Text>().text);
+        Assert.Equal(7, World.Find("Indicators").transform.childCount);
+        ObstacleControl moving = Object.FindObjectsOfType<ObstacleControl>().First(o => o.state == ObstacleState.Move);
+        Vector3 start = moving.transform.position;
+        Engine.Run(1f);
+        Assert.NotEqual(start, moving.transform.position);
+    }
+
+    [Fact]
+    public void TheClockRunsItsStagesOnceEachInOrderAndEndsTheRound()
+    {
+        StartRound();
+        ProtectAll();
+        WallContral wall = World.Get<WallContral>("WallTop");
+        int piles = ActivePiles;
+        Engine.Run(48.9f);
+        Assert.Equal("01", Text("Time"));
+        Assert.Equal("41", Text("Seconds"));
+        Assert.False(World.Active("Warning"));
+        Engine.Run(1.5f);
+        Assert.True(World.Active("Warning"));
+        Assert.Equal(piles + 1, ActivePiles);
+        Assert.Equal(0, wall.i);
+        Engine.Run(11f);
+        Assert.Equal(1, wall.i);
+        Assert.Equal(piles + 1, ActivePiles);
+        Engine.Run(30f);
+        Assert.Equal(2, wall.i);
+        Assert.Equal(piles + 2, ActivePiles);
+        Assert.False(World.Active("TimeHint"));
+        Engine.Run(30f);
+        Assert.Equal(3, wall.i);
+        Assert.True(World.Active("TimeHint"));
+        Assert.Equal(piles + 2, ActivePiles);
+        Assert.False(GameManager.instance.IsGameOver);
+        Engine.Run(29f);
+        Assert.True(GameManager.instance.IsGameOver);
+        Engine.Step();
+        Assert.Equal("Time out！", Text("ResultHint"));
+        Assert.True(World.Active("GameOverPanel"));
+    }
+
+    [Fact]
+    public void HoldingThePointerAttacksAndMovesThePlayerAndReleasingDefends()
+    {
+        StartRound();
+        Freeze();
+        Camera camera = Camera.main;
+        Input.Press(540, 1400);
+        Engine.Run(1f);
+        Assert.Equal(KinfeState.attack, Player.center.state);
+        Assert.True(Player.transform.position.y > 1.5f);
+        Assert.True(camera.orthographicSize > 6f);
+        Assert.True(Vector2.Distance(camera.transform.position, Player.transform.position) < 1.5f);
+        float zoomed = camera.orthographicSize;
+        Input.Release();
+        Engine.Run(0.5f);
+        Assert.Equal(KinfeState.defense, Player.center.state);
+        Assert.True(camera.orthographicSize < zoomed);
+    }
+
+    [Fact]
+    public void RingsTakeInLooseKnivesReskinnedAsTheirOwn()
+    {
+        StartRound();
+        Freeze();
+        GameObject pile = World.Find("Pile3");
+        pile.SetActive(true);
+        Player.transform.position = pile.transform.position + new Vector3(0, 1f, 1f);
+        Engine.Run(2.5f);
+        Assert.Equal(0, pile.transform.childCount);
+        Assert.Equal(6, Player.center.transform.childCount);
+        Assert.All(Player.center.transform.Cast<Transform>(), k => Assert.Equal("Kinfe0", k.name));
+        Leader l = Leader(1);
+        l.enabled = true;
+        GameObject other = World.Find("Pile5");
+        other.SetActive(true);
+        int before = l.center.transform.childCount;
+        l.transform.position = other.transform.position;
+        Engine.Run(0.1f);
+        Assert.True(l.center.transform.childCount > before);
+        Assert.All(l.center.transform.Cast<Transform>(), k => Assert.Equal(l.center.kinfeName, k.name));
+    }
+
+    [Theory]
+    [InlineData(propType.speed, "Speed", 5f, false)]
+    [InlineData(propType.absorb, "Absorb", 8f, false)]
+    [InlineData(propType.protect, "Protect", 5f, false)]
+    [InlineData(propType.speed, "Speed", 5f, true)]
+    [InlineData(propType.protect, "Protect", 5f, true)]
+    public void AnEffectPropLastsItsTime(propType type, string effect, float seconds, bool onLeader)
+    {
+        StartRound();
+        Freeze();
+        Transform target = onLeader ? Leader(1).transform : Player.transform;
+        GameObject prop = Object.Instantiate(Object.FindObjectsOfType<Prop>().Select(p => p.gameObject).First(), null);
+        prop.GetComponent<Prop>().type = type;
+        prop.transform.position = target.position;
+        Engine.Step();
+        Assert.False(prop.activeSelf);
+        Assert.True(target.Find(effect).gameObject.activeSelf);
+        Assert.Equal(type == propType.protect, onLeader ? Leader(1).IsProtect : Player.IsProtect);
+        Engine.Run(seconds - 0.2f);
+        Assert.True(target.Find(effect).gameObject.activeSelf);
+        Engine.Run(0.4f);
+        Assert.False(target.Find(effect).gameObject.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(propType.weaponS, 4, false)]
+    [InlineData(propType.weaponB, 8, false)]
+    [InlineData(propType.weaponB, 8, true)]
+    public void AWeaponPropFliesNewKnivesIntoTheRing(propType type, int added, bool onLeader)
+    {
+        StartRound();
+        Freeze();
+        CenterPos ring = onLeader ? Leader(1).center : Player.center;
+        int before = ring.transform.childCount;
+        GameObject prop = Object.Instantiate(Object.FindObjectsOfType<Prop>()[0].gameObject, null);
+        prop.GetComponent<Prop>().type = type;
+        prop.transform.position = ring.transform.parent.position;
+        Engine.Run(3f);
+        Assert.Equal(before + added, ring.transform.childCount);
+    }
+
+    [Fact]
+    public void AttackingKnivesThatMeetFlyOffBecomeLooseAndShakeThePhone()
+    {
+        StartRound();
+        Freeze();
+        ProtectAll();
+        Leader l = Leader(1);
+        SetKnives(l, 6);
+        l.center.state = KinfeState.attack;
+        Player.center.state = KinfeState.attack;
+        int before = Player.center.transform.childCount + l.center.transform.childCount;
+        l.transform.position = Player.transform.position + new Vector3(2.8f, 0, 0);
+        Engine.Run(1f);
+        Assert.True(Player.center.transform.childCount + l.center.transform.childCount < before);
+        Assert.Contains(Object.FindObjectsOfType<KinfeControl>(), k => k.transform.parent == null && k.gameObject.layer == LayerMask.NameToLayer("Normal"));
+        Assert.Contains("setVibrator([0, 125], -1)", AndroidJavaObject.Calls);
+    }
+
+    [Theory]
+    [InlineData(3, false, true)]
+    [InlineData(4, false, false)]
+    [InlineData(3, true, false)]
+    public void ARingKillsALeaderOnlyBelowFourKnivesAndNotWhileProtected(int knives, bool protect, bool killed)
+    {
+        StartRound();
+        Freeze();
+        Player.IsProtect = true;
+        Leader l = Leader(1);
+        SetKnives(l, knives);
+        l.IsProtect = protect;
+        l.center.state = KinfeState.defense;
+        IntoPlayersRing(l);
+        Engine.Step();
+        Engine.Step();
+        Assert.Equal(killed, l.IsDead);
+        Assert.Equal(killed ? "1" : "0", Text("KillCount"));
+    }
+
+    [Fact]
+    public void KillsShowTheBannerCountAndStreakAndScatterTheLeadersKnives()
+    {
+        StartRound();
+        Freeze();
+        Player.IsProtect = true;
+        foreach (int n in new[] { 1, 2 })
+        {
+            Leader l = Leader(n);
+            l.enabled = true;
+            SetKnives(l, 3);
+            IntoPlayersRing(l);
+            Engine.Step();
+            Engine.Step();
+            Assert.True(l.IsDead, "leader " + n);
+        }
+        Leader first = Leader(1);
+        Assert.Equal("2", Text("KillCount"));
+        Assert.True(World.Active("KillStreak"));
+        Assert.Equal("kill2", World.Get<Image>("KillStreak").sprite.name);
+        Transform banner = World.Find("InGamePanel").transform.Cast<Transform>().First(t => t.name == "KillBanner(Clone)");
+        Assert.Equal("Ada", banner.GetChild(1).GetComponent<Text>().text);
+        Assert.Equal(first.center.Name, banner.GetChild(2).GetComponent<Text>().text);
+        Assert.True(World.Get<AudioSource>("Sounds(Clone)/Defeat").isPlaying);
+        Engine.Run(1f);
+        Assert.False(first.gameObject.activeSelf);
+        Assert.Equal(0, first.center.transform.childCount);
+    }
+
+    [Fact]
+    public void ALeadersRingKillsAPlayerWithFewerThanSixKnives()
+    {
+        StartRound();
+        Freeze();
+        Leader l = Leader(1);
+        SetKnives(l, 8);
+        Vector3 knife = l.center.transform.GetChild(0).position;
+        Player.transform.position = new Vector3(knife.x, knife.y, 1);
+        Engine.Step();
+        Engine.Step();
+        Assert.True(Player.IsDead);
+        Engine.Run(1.5f);
+        Assert.True(World.Active("GameOverPanel"));
+        Assert.Equal("You have been defeated by " + l.center.Name, Text("ResultHint"));
+    }
+
+    [Fact]
+    public void LeadersRoamToKnivesChaseTheWeakerPlayerAndTurnAtWalls()
+    {
+        StartRound();
+        Freeze();
+        ProtectAll();
+        Leader l = Leader(1);
+        l.enabled = true;
+        foreach (Leader other in Leaders.Where(o => o != l))
+        {
+            other.gameObject.SetActive(false);
+        }
+        foreach (Transform o in World.Find("Obstacles").transform)
+        {
+            o.gameObject.SetActive(false);
+        }
+        GameObject pile = World.Find("Pile0");
+        pile.SetActive(true);
+        l.transform.position = pile.transform.position + new Vector3(0, 3.5f, 0);
+        l.StartSearch();
+        Engine.Run(0.5f);
+        Assert.True(Vector3.Distance(l.transform.position, pile.transform.position) < 3f);
+        SetKnives(l, 10);
+        l.levelNum = 1;
+        l.transform.position = Player.transform.position + new Vector3(4f, 0, -1f);
+        l.StartSearch();
+        Engine.Step();
+        Assert.True(Vector2.Distance(l.searchPos, Player.transform.position) < 2f);
+        l.transform.position = new Vector3(0, 14.6f, 0);
+        Engine.Step();
+        Assert.Contains(World.Find("Nodes").transform.Cast<Transform>(), node => node.position == l.searchPos);
+    }
+}
