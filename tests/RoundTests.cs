@@ -338,4 +338,108 @@ public class RoundTests
         Engine.Step();
         Assert.Contains(World.Find("Nodes").transform.Cast<Transform>(), node => node.position == l.searchPos);
     }
+
+    /// <summary>Ends the round with the player alive at that knife and kill count and the first
+    /// leaders at those knife counts; the other leaders leave.</summary>
+    static void EndWith(int playerKnives, int kills, params int[] leaderKnives)
+    {
+        Freeze();
+        Leader[] leaders = Leaders;
+        for (int i = 0; i < leaders.Length; i++)
+        {
+            leaders[i].gameObject.SetActive(i < leaderKnives.Length);
+            leaders[i].center.enabled = false;
+            leaders[i].center.KinfeNum = i < leaderKnives.Length ? leaderKnives[i] : 0;
+        }
+        Player.center.enabled = false;
+        Player.center.KinfeNum = playerKnives;
+        Player.center.KillNum = kills;
+        GameManager.instance.IsGameOver = true;
+        Engine.Step();
+    }
+
+    [Theory]
+    [InlineData(31, "No.1")]
+    [InlineData(25, "No.2")]
+    [InlineData(20, "No.3")]
+    [InlineData(5, "No.4")]
+    public void ThePlayerIsPlacedByKnifeCountAndLosesTies(int knives, string placing)
+    {
+        StartRound();
+        EndWith(knives, 0, 30, 20, 10);
+        Assert.Equal(placing, Text("RankAwardText"));
+        Assert.Equal(placing == "No.1", World.Active("Victory"));
+    }
+
+    [Theory]
+    [InlineData(40, 0, 30, 5, 30)]
+    [InlineData(15, 3, 30, 5, 25)]
+    [InlineData(120, 5, 130, 13, 45)]
+    [InlineData(0, 7, 30, 7, 40)]
+    public void TheResultsPayExperienceAndGoldByKillsAndPlacing(int knives, int kills, int best, int ex, int gold)
+    {
+        StartRound();
+        EndWith(knives, kills, best, 20, 10);
+        Assert.Equal(kills >= 2, World.Active("KillAward"));
+        Assert.Equal(knives >= 100, World.Active("RestAward"));
+        Engine.Run(3f);
+        Assert.Equal("click Next", World.Click("Next"));
+        Engine.Run(3f);
+        Assert.Equal(ex, PlayerPrefs.GetInt("Current"));
+        Assert.Equal(gold, PlayerPrefs.GetInt("Gold"));
+        Assert.True(World.Active("MainPanel"));
+        Assert.False(World.Active("InGamePanel"));
+        Assert.Equal(gold.ToString(), Text("GoldText"));
+    }
+
+    [Fact]
+    public void ReachingARankShowsItsPanelBeforeTheReload()
+    {
+        StartRound();
+        PlayerPrefs.SetInt("Current", 18);
+        EndWith(40, 0, 30, 20, 10);
+        Engine.Run(3f);
+        World.Click("Next");
+        Engine.Run(3f);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level"));
+        Assert.Equal(new Vector3(540, 960, 0), World.Find("ResultRankReward").transform.position);
+        Assert.True(World.Active("InGamePanel"));
+        World.Click("ResultContinue");
+        Engine.Run(0.5f);
+        Assert.True(World.Active("MainPanel"));
+        Assert.Equal("Silver", Text("RankName"));
+    }
+
+    [Fact]
+    public void TheTripleRewardPaysThreeTimesOnce()
+    {
+        StartRound(adsLoaded: true);
+        EndWith(40, 0, 30, 20, 10);
+        Engine.Run(3f);
+        Assert.Equal("click Triple", World.Click("Triple"));
+        Assert.False(World.Get<Button>("Next").interactable);
+        MsgDispatcher.SendMessage(GlobalEventType.Ads_RewardShowPlay, new object[] { "21556", true });
+        Engine.Run(3f);
+        Assert.Equal(15, PlayerPrefs.GetInt("Current"));
+        Assert.Equal(90, PlayerPrefs.GetInt("Gold"));
+        Assert.True(World.Active("MainPanel"));
+    }
+
+    [Fact]
+    public void TheRoundEndsWhenEveryLeaderIsDead()
+    {
+        StartRound();
+        Engine.Step();
+        ProtectAll();
+        foreach (Leader l in Leaders)
+        {
+            l.IsDead = true;
+        }
+        Engine.Run(0.5f);
+        Assert.False(GameManager.instance.IsGameOver);
+        Engine.Run(1f);
+        Assert.True(GameManager.instance.IsGameOver);
+        Assert.True(World.Active("GameOverPanel"));
+        Assert.Equal("No.1", Text("RankAwardText"));
+    }
 }
