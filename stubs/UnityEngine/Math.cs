@@ -208,7 +208,7 @@ namespace UnityEngine
         }
 
         /// <summary>The rotation about z in degrees, 0 to 360 (the game turns only in the plane).</summary>
-        public float zAngle
+        internal float zAngle
         {
             get
             {

@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float deltaTime { get { return 1f / 60f; } }
         public static float time { get { return frames / 60f; } }
         public static float realtimeSinceStartup { get { return time; } }
-        public static float timeScale = 1f;
 
         internal static void Advance() { frames++; }
     }
