@@ -15,7 +15,8 @@ public class LocationIndicator : MonoBehaviour
     {
         GameObject icon = transform.GetChild(0).gameObject;
         Camera camera = Camera.main;
-        if (TargetToIndicate == null || !TargetToIndicate.activeInHierarchy || camera == null)
+        Leader leader = TargetToIndicate == null ? null : TargetToIndicate.GetComponent<Leader>();
+        if (TargetToIndicate == null || !TargetToIndicate.activeInHierarchy || (leader != null && leader.IsDead) || camera == null)
         {
             icon.SetActive(false);
             return;

@@ -106,6 +106,26 @@ public class RoundTests
     }
 
     [Fact]
+    public void AnEdgeIndicatorShowsALeaderOnlyWhileItIsAliveAndOffScreen()
+    {
+        StartRound();
+        Freeze();
+        Engine.Step();
+        GameObject icon = World.Find("Indicators").transform.GetChild(0).GetChild(0).gameObject;
+        Assert.True(icon.activeSelf);
+        Vector3 edge = icon.transform.position;
+        Assert.Equal(60f, edge.x, 0.01f);
+        Assert.InRange(edge.y, Screen.height / 2f, Screen.height - 60f);
+        Leader(1).transform.position = Player.transform.position + new Vector3(1.5f, 3f, 0);
+        Engine.Step();
+        Assert.False(icon.activeSelf);
+        Leader(1).transform.position = new Vector3(-10, 13, 0);
+        Leader(1).IsDead = true;
+        Engine.Step();
+        Assert.False(icon.activeSelf);
+    }
+
+    [Fact]
     public void TheClockRunsItsStagesOnceEachInOrderAndEndsTheRound()
     {
         StartRound();
