@@ -19,6 +19,12 @@ public class SignInTests
         }
         PlayerPrefs.SetInt("isNextWeek", nextWeek);
         World.Menu(adsLoaded: true);
+        Reopen();
+    }
+
+    /// <summary>Closes the panel and opens it again from the menu button.</summary>
+    static void Reopen()
+    {
         World.Click("SignInClose");
         Engine.Run(0.5f);
         World.Click("MainPanel/SignIn");
@@ -40,9 +46,7 @@ public class SignInTests
         Assert.Equal(100, PlayerPrefs.GetInt("Gold"));
         Assert.True(World.Active("Day1Claimed"));
         Assert.Equal("click Day1: button is not interactable", World.Click("Day1"));
-        World.Click("SignInClose");
-        Engine.Run(0.5f);
-        World.Click("MainPanel/SignIn");
+        Reopen();
         Assert.Equal("click Day2: button is disabled", World.Click("Day2"));
         Assert.False(World.Get<Button>("SignInBoost").interactable);
     }

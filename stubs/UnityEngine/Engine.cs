@@ -92,16 +92,22 @@ namespace UnityEngine
             {
                 return;
             }
+            SyncObject(go);
+            foreach (Transform child in go.transform.children.ToArray())
+            {
+                Refresh(child.gameObject);
+            }
+        }
+
+        /// <summary>Syncs the behaviours of one object, not its children.</summary>
+        static void SyncObject(GameObject go)
+        {
             foreach (Component c in go.components.ToArray())
             {
                 if (c is MonoBehaviour mb)
                 {
                     Sync(mb);
                 }
-            }
-            foreach (Transform child in go.transform.children.ToArray())
-            {
-                Refresh(child.gameObject);
             }
         }
 
@@ -560,13 +566,7 @@ namespace UnityEngine
             }
             foreach (GameObject go in Objects.GetRange(first, Objects.Count - first))
             {
-                foreach (Component c in go.components.ToArray())
-                {
-                    if (c is MonoBehaviour mb)
-                    {
-                        Sync(mb);
-                    }
-                }
+                SyncObject(go);
             }
         }
 

@@ -231,7 +231,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    var key = a.collider.GetHashCode() < b.collider.GetHashCode() ? (a.collider, b.collider) : (b.collider, a.collider);
+                    var key = Pair(a.collider, b.collider);
                     bool trigger = a.collider.isTrigger || b.collider.isTrigger;
                     if (contacts.TryGetValue(key, out bool wasTrigger))
                     {
@@ -258,7 +258,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (now[a.collider.GetHashCode() < b.collider.GetHashCode() ? (a.collider, b.collider) : (b.collider, a.collider)])
+                if (now[Pair(a.collider, b.collider)])
                 {
                     Message(a.collider, "OnTriggerEnter2D", b.collider);
                     Message(b.collider, "OnTriggerEnter2D", a.collider);
@@ -278,6 +278,12 @@ namespace UnityEngine
                     Message(b, "OnCollisionExit2D", Hit(a, (b.center - a.center).normalized));
                 }
             }
+        }
+
+        /// <summary>The same key for a pair whichever side comes first.</summary>
+        static (Collider2D, Collider2D) Pair(Collider2D a, Collider2D b)
+        {
+            return a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a);
         }
 
         static Collision2D Hit(Collider2D other, Vector2 normal)
