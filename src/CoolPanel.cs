@@ -223,6 +223,7 @@ public class CoolPanel : MonoBehaviour
 
 	private void ChangeRole(int num)
 	{
+		changeColorNum = 0;
 		roleColorImage.sprite = roleColorSprites[0];
 		player.players.GetComponent<SpriteRenderer>().sprite = data.Roles[num].roleColors[0].defense;
 		UnityEngine.Object.Destroy(player.transform.GetChild(2).GetChild(0).gameObject);

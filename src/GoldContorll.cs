@@ -38,7 +38,9 @@ public class GoldContorll : MonoBehaviour
 		}
 		else
 		{
-			PlayerPrefs.SetInt("Gold", goldNum + num);
+			// The count-up coroutine goes on from goldNum, so the lump sum is kept in it too.
+			goldNum += num;
+			PlayerPrefs.SetInt("Gold", goldNum);
 			GoldText.text = PlayerPrefs.GetInt("Gold") + string.Empty;
 			if (UnityEngine.Object.FindObjectOfType<InGame>() != null)
 			{

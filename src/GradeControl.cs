@@ -77,6 +77,7 @@ public class GradeControl : MonoBehaviour
     public void Init()
     {
         currentNum = PlayerPrefs.GetInt ("Current");
+	    gradeBtn.onClick.RemoveListener (OnGradeClick);
 	    gradeBtn.onClick.AddListener (OnGradeClick);
 		data = MyScriptsSaveData.GetManagerVars ();
 		GradeMe ();
@@ -222,13 +223,13 @@ public class GradeControl : MonoBehaviour
 	            InGame.instance.isGradeHint = true;
 	        }
 	        SdkTools.ReporterManager.Instance.TrackEvent("Game_Grade", "3", "");
-            //奖励600金币 升级界面已经加过了
-	        FindObjectOfType<GoldContorll>().AddGold(600);
 	        icon.sprite = GradeSprites[grade];
 	        titleIcon.sprite = GradeSprites[grade];
 
 	        if (!isBtnGrade)
 	        {
+	            //奖励600金币
+	            FindObjectOfType<GoldContorll>().AddGold(600);
 	            PlayerPrefs.SetInt("isGrade", 3);
 	            title.text = "Level Updates";
 	        }
@@ -247,8 +248,6 @@ public class GradeControl : MonoBehaviour
 	            InGame.instance.isGradeHint = true;
 	        }
 	        SdkTools.ReporterManager.Instance.TrackEvent("Game_Grade", "4", "");
-            //奖励1000金币   升级界面加过了
-	        GoldContorll.instance.AddGold(1000);
 	        icon.sprite = GradeSprites[grade];
 	        titleIcon.sprite = GradeSprites[grade];
 		    award2.SetActive(false);
@@ -257,6 +256,8 @@ public class GradeControl : MonoBehaviour
             award1.SetActive(false);
             if (!isBtnGrade)
 	        {
+	            //奖励1000金币
+	            GoldContorll.instance.AddGold(1000);
 	            PlayerPrefs.SetInt("isGrade", 4);
 	            title.text = "Level Updates";
 	        }
@@ -295,6 +296,8 @@ public class GradeControl : MonoBehaviour
                     award3.SetActive(false);
                     award4.SetActive(true);
                     award1.SetActive(false);
+                    // The top rank matches no branch above, so the panel slides in here.
+                    gradeHintPanel.rectTransform.DOMove(new Vector3(Screen.width / 2, Screen.height / 2), 0.3f);
                     break;
             }
         }

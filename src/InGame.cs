@@ -279,7 +279,7 @@ public class InGame : MonoBehaviour
             SdkTools.ReporterManager.Instance.TrackEvent("Finish_Show", "", "");
             SdkTools.ReporterManager.Instance.TrackEvent("Grade_Rank", PlayerPrefs.GetInt("Level").ToString(), RankingNum.ToString());
             SdkTools.ReporterManager.Instance.TrackEvent("Grade_Kill", PlayerPrefs.GetInt("Level").ToString(), center.KillNum.ToString());
-            SdkTools.ReporterManager.Instance.TrackEvent("Ad_Real_Show", PlayerPrefs.GetInt("Level").ToString(), GameManager.instance.kinfeTotleNum.ToString());
+            SdkTools.ReporterManager.Instance.TrackEvent("Grade_Weapon", PlayerPrefs.GetInt("Level").ToString(), GameManager.instance.kinfeTotleNum.ToString());
            var tween=GameOverPanel.transform.DOMove(new Vector3(Screen.width / 2, Screen.height / 2), 0.3f);
             // The triple button appears when the slide-in finishes, and the next button appears 2
             // s later.

@@ -97,6 +97,50 @@ public class CoolAndRankTests
     }
 
     [Fact]
+    public void AfterARoleChangeTheShownColourIsTheOneSaved()
+    {
+        Open(0, "Role2");
+        World.Click("ColorRight");
+        World.Click("RoleItem2");
+        Assert.Equal("role2_0_defense", World.Get<SpriteRenderer>("Player/Role").sprite.name);
+        World.Click("RoleEquip");
+        Assert.Equal(0, PlayerPrefs.GetInt("Colors"));
+    }
+
+    [Fact]
+    public void TheRankButtonPaysNothingAnswersOnceAndOpensAtTheTopRank()
+    {
+        World.Fresh();
+        PlayerPrefs.SetInt("Game", 1);
+        PlayerPrefs.SetInt("Level", 2);
+        PlayerPrefs.SetInt("isGrade", 2);
+        PlayerPrefs.SetInt("Gold", 100);
+        PlayerPrefs.SetInt("Index", 4);
+        PlayerPrefs.SetString("Time", System.DateTime.Now.AddDays(-1).ToString());
+        World.Menu();
+        Engine.Run(0.6f);
+        World.Click("Day6");
+        Engine.Run(1f);
+        World.Click("SignInClose");
+        Reporter.Events.Clear();
+        World.Click("RankButton");
+        Assert.Equal(100, PlayerPrefs.GetInt("Gold"));
+        Assert.Single(Reporter.Events, e => e.Contains(", Upgrade_Show,"));
+        World.Click("Continue");
+        PlayerPrefs.SetInt("Level", 4);
+        PlayerPrefs.SetInt("isGrade", 4);
+        Engine.Run(0.4f);
+        World.Click("RankButton");
+        Engine.Run(0.4f);
+        Assert.Equal(new Vector3(540, 960, 0), World.Find("RankReward").transform.position);
+        Assert.True(World.Active("Award4"));
+        Assert.Equal(100, PlayerPrefs.GetInt("Gold"));
+        World.Click("Continue");
+        Engine.Run(0.4f);
+        Assert.Equal(-840f, World.Find("RankReward").transform.position.x);
+    }
+
+    [Fact]
     public void ExperienceClimbsSeveralRanksAndStopsAtTheTopThreshold()
     {
         World.Fresh();

@@ -383,12 +383,14 @@ public class RoundTests
     [InlineData(25, "No.2")]
     [InlineData(20, "No.3")]
     [InlineData(5, "No.4")]
-    public void ThePlayerIsPlacedByKnifeCountAndLosesTies(int knives, string placing)
+    public void ThePlayerIsPlacedByKnifeCountAndLosesTiesAndTheResultsAreReported(int knives, string placing)
     {
         StartRound();
         EndWith(knives, 0, 30, 20, 10);
         Assert.Equal(placing, Text("RankAwardText"));
         Assert.Equal(placing == "No.1", World.Active("Victory"));
+        Assert.True(World.Reported("Grade_Weapon"));
+        Assert.False(World.Reported("Ad_Real_Show"));
     }
 
     [Theory]
@@ -413,21 +415,23 @@ public class RoundTests
     }
 
     [Fact]
-    public void ReachingARankShowsItsPanelBeforeTheReload()
+    public void ReachingARankShowsItsPanelAndPaysItsGoldBeforeTheReload()
     {
-        StartRound();
-        PlayerPrefs.SetInt("Current", 18);
+        StartRound(level: 2);
+        PlayerPrefs.SetInt("Current", 118);
+        PlayerPrefs.SetInt("Gold", 100);
         EndWith(40, 0, 30, 20, 10);
         Engine.Run(3f);
         World.Click("Next");
         Engine.Run(3f);
-        Assert.Equal(1, PlayerPrefs.GetInt("Level"));
+        Assert.Equal(3, PlayerPrefs.GetInt("Level"));
+        Assert.Equal(730, PlayerPrefs.GetInt("Gold"));
         Assert.Equal(new Vector3(540, 960, 0), World.Find("ResultRankReward").transform.position);
         Assert.True(World.Active("InGamePanel"));
         World.Click("ResultContinue");
         Engine.Run(0.5f);
         Assert.True(World.Active("MainPanel"));
-        Assert.Equal("Silver", Text("RankName"));
+        Assert.Equal("Platinum", Text("RankName"));
     }
 
     [Fact]
