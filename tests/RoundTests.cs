@@ -179,6 +179,21 @@ public class RoundTests
     }
 
     [Fact]
+    public void AWallHoldsThePlayerAndPushesItInWhenItShrinks()
+    {
+        StartRound();
+        Freeze();
+        ProtectAll();
+        Input.Press(540, 960);
+        Engine.Step();
+        Input.Move(1080, 960);
+        Engine.Run(10f);
+        Assert.InRange(Player.transform.position.x, 14f, 14.6f);
+        Engine.Run(55f);
+        Assert.InRange(Player.transform.position.x, 12f, 12.7f);
+    }
+
+    [Fact]
     public void RingsTakeInLooseKnivesReskinnedAsTheirOwn()
     {
         StartRound();

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's 2D physics, plain: bodies move by their velocity, and overlapping
-// colliders get trigger and collision messages; nothing is pushed apart.
+// colliders get trigger and collision messages; bodies are not pushed apart from each other, but a
+// solid collider of a body is pushed out of a solid collider with no body (the walls).
 using System;
 using System.Collections.Generic;
 
@@ -193,8 +194,8 @@ namespace UnityEngine
             return (float)Math.Sqrt(dx * dx + dy * dy);
         }
 
-        /// <summary>One physics step: move bodies, then send enter and exit messages for overlaps that
-        /// began or ended.</summary>
+        /// <summary>One physics step: move bodies, push them out of the walls, then send enter and exit
+        /// messages for overlaps that began or ended.</summary>
         internal static void Simulate()
         {
             foreach (Component c in Engine.Live<Rigidbody2D>())
@@ -231,6 +232,8 @@ namespace UnityEngine
                     {
                         continue;
                     }
+                    PushOut(a, b);
+                    PushOut(b, a);
                     var key = Pair(a.collider, b.collider);
                     bool trigger = a.collider.isTrigger || b.collider.isTrigger;
                     if (contacts.TryGetValue(key, out bool wasTrigger))
@@ -278,6 +281,35 @@ namespace UnityEngine
                     Message(b, "OnCollisionExit2D", Hit(a, (b.center - a.center).normalized));
                 }
             }
+        }
+
+        /// <summary>Moves a solid body's object out of a solid collider with no body, along the axis of
+        /// least overlap, unless its body is frozen on that axis.</summary>
+        static void PushOut(Shape moving, Shape wall)
+        {
+            if (!moving.body || wall.body || moving.collider.isTrigger || wall.collider.isTrigger)
+            {
+                return;
+            }
+            Rigidbody2D rb = moving.collider.attachedRigidbody;
+            Vector2 d = moving.center - wall.center;
+            float x = moving.extents.x + wall.extents.x - Math.Abs(d.x);
+            float y = moving.extents.y + wall.extents.y - Math.Abs(d.y);
+            bool alongX = x < y;
+            if ((rb.constraints & (alongX ? RigidbodyConstraints2D.FreezePositionX : RigidbodyConstraints2D.FreezePositionY)) != 0)
+            {
+                return;
+            }
+            Vector3 p = rb.transform.position;
+            if (alongX)
+            {
+                p.x += d.x < 0 ? -x : x;
+            }
+            else
+            {
+                p.y += d.y < 0 ? -y : y;
+            }
+            rb.transform.position = p;
         }
 
         /// <summary>The same key for a pair whichever side comes first.</summary>
