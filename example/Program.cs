@@ -30,7 +30,7 @@ public static class Program
     public static bool Run(string line)
     {
         string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0 || w[0].StartsWith("#"))
+        if (w.Length == 0)
         {
             return true;
         }

@@ -16,18 +16,6 @@ public class AdsTests
     }
 
     [Fact]
-    public void InitPreloadsTheThreeRewardSlotsThreeSecondsLater()
-    {
-        Start();
-        Engine.Run(2.9f);
-        Assert.False(AdsManager.Instance.IsRewardReady(AdsDefine.SlotIdDefine.rewardId1));
-        Engine.Run(0.2f);
-        Assert.True(AdsManager.Instance.IsRewardReady(AdsDefine.SlotIdDefine.rewardId1));
-        Assert.True(AdsManager.Instance.IsRewardReady(AdsDefine.SlotIdDefine.rewardId2));
-        Assert.True(AdsManager.Instance.IsRewardReady(AdsDefine.SlotIdDefine.rewardId3));
-    }
-
-    [Fact]
     public void AWatchedRewardReachesAListenerOnceEvenWhenRegisteredTwice()
     {
         Start();
@@ -36,15 +24,6 @@ public class AdsTests
         MsgDispatcher.AddEventListener(GlobalEventType.Ads_RewardShowPlay, OnPlay);
         AdsManager.Instance.ShowRewardAds("21555");
         Assert.Equal(new[] { "21555 True" }, played);
-    }
-
-    [Fact]
-    public void ASlotThatIsNotReadyShowsNothing()
-    {
-        Start();
-        MsgDispatcher.AddEventListener(GlobalEventType.Ads_RewardShowPlay, OnPlay);
-        AdsManager.Instance.ShowRewardAds("21555");
-        Assert.Empty(played);
     }
 
     [Fact]

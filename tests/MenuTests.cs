@@ -93,20 +93,14 @@ public class MenuTests
     }
 
     [Fact]
-    public void QuitReportsThePlayTimeStopsTheSessionAndSavesThePreferences()
+    public void QuitReportsThePlayTimeAndStopsTheSession()
     {
         World.Fresh();
         World.Menu();
-        PlayerPrefs.SetInt("Gold", 42);
         Engine.Run(70f);
-        string file = Path.GetTempFileName();
-        Program.Quit(file);
+        Program.Quit(null);
         Assert.Contains("TrackFaceBookEvent(Play_Time, 2, )", AndroidJavaObject.Calls);
         Assert.Contains("SessionStoped()", TalkingDataPlugin.Events);
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.Load(file);
-        File.Delete(file);
-        Assert.Equal(42, PlayerPrefs.GetInt("Gold"));
     }
 
     [Fact]

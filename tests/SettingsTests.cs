@@ -73,7 +73,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void TheBoostIsWatchedOnceAndAddsSixKnives()
+    public void TheBoostIsWatchedOnceAndAddsSixKnivesButNotWhenTheAdIsClosedEarly()
     {
         World.Fresh();
         PlayerPrefs.SetString("Time", System.DateTime.Now.ToString());
@@ -86,6 +86,12 @@ public class SettingsTests
         World.Click("Powerful");
         Engine.Run(0.4f);
         Assert.Equal(new Vector3(540, 960, 0), World.Find("PowerfulPanel").transform.position);
+        VXRewardsAds.ViewerClosesEarly = true;
+        World.Click("Boost");
+        Engine.Step();
+        Assert.Equal(3, World.Find("Player/Center").transform.childCount);
+        Assert.True(World.Reported("Ad_Video_Fail_Times"));
+        VXRewardsAds.ViewerClosesEarly = false;
         Assert.Equal("click Boost", World.Click("Boost"));
         Engine.Step();
         Assert.Equal(9, World.Find("Player/Center").transform.childCount);

@@ -100,8 +100,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true, typeof(Transform)) { }
 
         public GameObject(string name, params Type[] components) : this(name, true, components) { }
@@ -222,7 +220,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
     }
 
     public class Behaviour : Component
@@ -271,7 +268,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { Engine.StopRoutines(this, methodName); }
-        public void StopAllCoroutines() { Engine.StopRoutines(this, null); }
 
         public void Invoke(string methodName, float time) { Engine.AddTimer(this, methodName, time, -1f); }
 
@@ -281,6 +277,5 @@ namespace UnityEngine
         }
 
         public void CancelInvoke(string methodName) { Engine.CancelTimers(this, methodName); }
-        public void CancelInvoke() { Engine.CancelTimers(this, null); }
     }
 }

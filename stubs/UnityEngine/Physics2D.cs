@@ -13,7 +13,6 @@ namespace UnityEngine
         FreezePositionX = 1,
         FreezePositionY = 2,
         FreezeRotation = 4,
-        FreezePosition = 3,
         FreezeAll = 7
     }
 
@@ -29,7 +28,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         internal Rigidbody2D attachedRigidbody
         {
@@ -47,7 +45,7 @@ namespace UnityEngine
             }
         }
 
-        internal Vector2 center { get { return transform.TransformPoint(offset); } }
+        internal Vector2 center { get { return transform.position; } }
 
         /// <summary>Half extents of the axis-aligned box around the collider.</summary>
         internal virtual Vector2 Extents { get { return Vector2.zero; } }
@@ -91,7 +89,6 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         public Vector2 normal;
-        public Vector2 point;
     }
 
     public class Collision2D
@@ -320,7 +317,7 @@ namespace UnityEngine
 
         static Collision2D Hit(Collider2D other, Vector2 normal)
         {
-            return new Collision2D { collider = other, contacts = new[] { new ContactPoint2D { normal = normal, point = other.center } } };
+            return new Collision2D { collider = other, contacts = new[] { new ContactPoint2D { normal = normal } } };
         }
 
         /// <summary>To every behaviour on the collider's object, disabled ones too.</summary>

@@ -84,7 +84,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        WindowsEditor,
         IPhonePlayer,
         Android
     }
@@ -115,7 +114,6 @@ namespace UnityEngine
         static int upFrame = -1;
 
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount { get { return pressed ? 1 : 0; } }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && downFrame == Engine.FrameCount; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && upFrame == Engine.FrameCount; }
@@ -177,7 +175,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
         public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type); }
     }
 
