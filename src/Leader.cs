@@ -89,7 +89,7 @@ public class Leader : MonoBehaviour
     void LeadersMagnify()
     {
         scaleNum = center.KinfeNum * 0.01f + 1;
-        if (f<1.5f)
+        if (scaleNum<1.5f)
         {
             leaders.transform.localScale = new Vector3(scaleNum, scaleNum, scaleNum);
             transform.GetChild(2).localScale = new Vector3(scaleNum, scaleNum, scaleNum);

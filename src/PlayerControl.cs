@@ -88,7 +88,7 @@ public class PlayerControl : MonoBehaviour {
     private void PlayersMagnify() {
         scaleNum = center.KinfeNum * 0.01f + 1f;
         // 放大脚下
-        if (f < 1.5f) {
+        if (scaleNum < 1.5f) {
             players.transform.localScale = new Vector3(scaleNum, scaleNum, scaleNum);
             this.transform.GetChild(2).localScale = new Vector3(scaleNum, scaleNum, scaleNum);
             speedGame.transform.localScale = new Vector3(players.transform.localScale.x / 2, players.transform.localScale.y / 2, players.transform.localScale.z / 2);

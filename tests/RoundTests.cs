@@ -49,10 +49,10 @@ public class RoundTests
         }
     }
 
-    /// <summary>Gives the leader that many knives and lets its ring count them.</summary>
-    static void SetKnives(Leader l, int count)
+    /// <summary>Gives the ring that many knives and lets it count them.</summary>
+    static void SetKnives(CenterPos center, int count)
     {
-        Transform ring = l.center.transform;
+        Transform ring = center.transform;
         for (int i = count; i < ring.childCount; i++)
         {
             Object.Destroy(ring.GetChild(i).gameObject);
@@ -61,7 +61,7 @@ public class RoundTests
         {
             GameObject kinfe = Object.Instantiate(MyScriptsSaveData.GetManagerVars().kinfes[0].kinfePrb, ring);
             kinfe.name = "Kinfe0";
-            kinfe.layer = l.gameObject.layer;
+            kinfe.layer = ring.parent.gameObject.layer;
         }
         Engine.Run(0.05f);
     }
@@ -214,6 +214,12 @@ public class RoundTests
         Engine.Run(0.1f);
         Assert.True(l.center.transform.childCount > before);
         Assert.All(l.center.transform.Cast<Transform>(), k => Assert.Equal(l.center.kinfeName, k.name));
+        // Bodies grow with their rings, but not past one and a half times their size.
+        l.transform.position = new Vector3(-10, 13, 0);
+        SetKnives(l.center, 60);
+        SetKnives(Player.center, 60);
+        Assert.InRange(l.leaders.transform.localScale.x, 1f, 1.5f);
+        Assert.InRange(Player.players.transform.localScale.x, 1f, 1.5f);
     }
 
     [Theory]
@@ -264,7 +270,7 @@ public class RoundTests
         Freeze();
         ProtectAll();
         Leader l = Leader(1);
-        SetKnives(l, 6);
+        SetKnives(l.center, 6);
         l.center.state = KinfeState.attack;
         Player.center.state = KinfeState.attack;
         int before = Player.center.transform.childCount + l.center.transform.childCount;
@@ -285,7 +291,7 @@ public class RoundTests
         Freeze();
         Player.IsProtect = true;
         Leader l = Leader(1);
-        SetKnives(l, knives);
+        SetKnives(l.center, knives);
         l.IsProtect = protect;
         l.center.state = KinfeState.defense;
         IntoPlayersRing(l);
@@ -305,7 +311,7 @@ public class RoundTests
         {
             Leader l = Leader(n);
             l.enabled = true;
-            SetKnives(l, 3);
+            SetKnives(l.center, 3);
             IntoPlayersRing(l);
             Engine.Step();
             Engine.Step();
@@ -330,7 +336,7 @@ public class RoundTests
         StartRound();
         Freeze();
         Leader l = Leader(1);
-        SetKnives(l, 8);
+        SetKnives(l.center, 8);
         Vector3 knife = l.center.transform.GetChild(0).position;
         Player.transform.position = new Vector3(knife.x, knife.y, 1);
         Engine.Step();
@@ -363,7 +369,7 @@ public class RoundTests
         l.StartSearch();
         Engine.Run(0.5f);
         Assert.True(Vector3.Distance(l.transform.position, pile.transform.position) < 3f);
-        SetKnives(l, 10);
+        SetKnives(l.center, 10);
         l.levelNum = 1;
         l.transform.position = Player.transform.position + new Vector3(4f, 0, -1f);
         l.StartSearch();
