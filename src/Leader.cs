@@ -451,7 +451,8 @@ public class Leader : MonoBehaviour
             transform.position = Vector3.MoveTowards(transform.position, searchPos, speed * Time.deltaTime);
             if (levelNum == 0)
             {
-                if (Vector3.Distance(searchPos, transform.position) < 1)
+                // DefenseOpen stops the leader (speed 0) until its StartSearch, so it is queued once.
+                if (Vector3.Distance(searchPos, transform.position) < 1 && speed > 0)
                 {
                     EndSearch();
                     DefenseOpen();

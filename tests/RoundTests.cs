@@ -378,6 +378,14 @@ public class RoundTests
         l.transform.position = new Vector3(0, 14.6f, 0);
         Engine.Step();
         Assert.Contains(World.Find("Nodes").transform.Cast<Transform>(), node => node.position == l.searchPos);
+        // A level-0 leader at its target defends for a second, then picks one new target and keeps it.
+        l.levelNum = 0;
+        l.searchPos = l.transform.position;
+        Engine.Run(1.1f);
+        Vector3 next = l.searchPos;
+        Engine.Run(0.5f);
+        Assert.NotEqual(Vector3.zero, next);
+        Assert.Equal(next, l.searchPos);
     }
 
     /// <summary>Ends the round with the player alive at that knife and kill count and the first
