@@ -544,9 +544,9 @@ public class KinfeControl : MonoBehaviour {
         {
             x = Random.Range(-4, 4);
             y = Random.Range(-4, 4);
+            rigidbody.velocity = new Vector2(x, y);
         }
         h++;
-        rigidbody.velocity = new Vector2(x, y);
         if (h*Time.deltaTime>0.3f)
         {
             IsSettingPos = true;

@@ -325,6 +325,10 @@ public class RoundTests
         Assert.Equal("Ada", banner.GetChild(1).GetComponent<Text>().text);
         Assert.Equal(first.center.Name, banner.GetChild(2).GetComponent<Text>().text);
         Assert.True(World.Get<AudioSource>("Sounds(Clone)/Defeat").isPlaying);
+        KinfeControl[] scattering = Object.FindObjectsOfType<KinfeControl>().Where(k => k.IsDead).ToArray();
+        Vector3[] from = scattering.Select(k => k.transform.position).ToArray();
+        Engine.Run(0.25f);
+        Assert.Contains(scattering.Select((k, i) => Vector3.Distance(k.transform.position, from[i])), d => d > 0.5f);
         Engine.Run(1f);
         Assert.False(first.gameObject.activeSelf);
         Assert.Equal(0, first.center.transform.childCount);
