@@ -655,8 +655,8 @@ public class KinfeControl : MonoBehaviour {
 		    if (Camera.main.orthographicSize < 10)
 		    {
                 Camera.main.orthographicSize = Camera.main.orthographicSize + 0.05f;
-                GameManager.instance.kinfeTotleNum++;
             }
+            GameManager.instance.kinfeTotleNum++;
         }
 	    if (transform.parent != null && transform.parent.parent.name.Contains("Leader"))
 	    {

@@ -262,7 +262,7 @@ public class Leader : MonoBehaviour
         transform.GetComponent<SpriteRenderer>().enabled = false;
         transform.GetComponent<CircleCollider2D>().enabled = false;
         transform.GetComponent<Leader>().enabled = false;
-        Destroy(GetComponent<Rigidbody>());
+        Destroy(GetComponent<Rigidbody2D>());
     }
     void DetectionGame()
     {

@@ -22,9 +22,6 @@ namespace UnityEngine
         public RigidbodyConstraints2D constraints;
     }
 
-    /// <summary>The 3D body: a type only.</summary>
-    public class Rigidbody : Component { }
-
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
