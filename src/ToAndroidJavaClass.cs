@@ -28,7 +28,7 @@ public class ToAndroidJavaClass
         {
             m_AndroidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         }
-        AndroidJavaObject currentActivity = m_AndroidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject currentActivity = m_AndroidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
         if (currentActivity != null)
         {
             currentActivity.Call(funcName,parms);
@@ -41,7 +41,7 @@ public class ToAndroidJavaClass
         {
             m_AndroidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         }
-        AndroidJavaObject currentActivity = m_AndroidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject currentActivity = m_AndroidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
         if (currentActivity != null)
         {
             var result = currentActivity.Call<T>(funcName, parms);

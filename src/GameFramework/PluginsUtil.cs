@@ -31,7 +31,7 @@ namespace GameFramework
             {
                 m_AndroidJavaClass = new UnityEngine.AndroidJavaClass("com.unity3d.player.UnityPlayer");
             }
-            UnityEngine.AndroidJavaObject currentActivity = m_AndroidJavaClass.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
+            using UnityEngine.AndroidJavaObject currentActivity = m_AndroidJavaClass.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
             if (currentActivity != null)
             {
                 currentActivity.Call(funcName, parms);

@@ -67,7 +67,7 @@ namespace SdkTools
 
         private void TrackFaceBookEvent(string eventId, string label = "", string value = "")
         {
-            if (!string.IsNullOrEmpty(value))
+            if (!string.IsNullOrEmpty(value) && string.IsNullOrEmpty(label))
             {
                 ToAndroidJavaClass.Instance.CallJavaFunction("TrackFaceBookEvent",eventId, value);
 

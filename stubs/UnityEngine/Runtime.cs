@@ -353,10 +353,13 @@ namespace UnityEngine
     }
 
     /// <summary>Stand-in for the phone: the activity prints each Java call it receives.</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         /// <summary>Every call the activity received, as printed.</summary>
         public static readonly List<string> Calls = new List<string>();
+
+        /// <summary>Holds no Java reference, so there is nothing to release.</summary>
+        public void Dispose() { }
 
         public void Call(string methodName, params object[] args)
         {
