@@ -75,6 +75,7 @@ public class ObjectPool
         {
             UnityEngine.Object.Destroy(oneObject);
         }
+        poolList.Clear();
     }
     public void RecyleNoPool(GameObject newGo)
     {
