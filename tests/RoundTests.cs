@@ -325,6 +325,7 @@ public class RoundTests
         Assert.Equal("Ada", banner.GetChild(1).GetComponent<Text>().text);
         Assert.Equal(first.center.Name, banner.GetChild(2).GetComponent<Text>().text);
         Assert.True(World.Get<AudioSource>("Sounds(Clone)/Defeat").isPlaying);
+        // The dead leaders' knives fly apart before they lie loose.
         KinfeControl[] scattering = Object.FindObjectsOfType<KinfeControl>().Where(k => k.IsDead).ToArray();
         Vector3[] from = scattering.Select(k => k.transform.position).ToArray();
         Engine.Run(0.25f);
