@@ -328,7 +328,7 @@ public class InGame : MonoBehaviour
         SdkTools.ReporterManager.Instance.TrackEvent("Finish_Further_Click", "", "");
         // Nothing is paid here; the payout happens only when the ad result message reaches
         // OnPowerfulDispose.
-        SdkTools.AdsManager.Instance.ShowRewardAds("21556");
+        SdkTools.AdsManager.Instance.ShowRewardAds(SdkTools.AdsDefine.SlotIdDefine.rewardId2);
         Debug.Log("播放");
     }
     /// <summary>
@@ -483,7 +483,7 @@ public class InGame : MonoBehaviour
     void AdsInint()
     {
         // The triple button is usable only if a reward ad is ready when the round starts.
-        if(! SdkTools.AdsManager.Instance.IsRewardReady("21556"))
+        if(! SdkTools.AdsManager.Instance.IsRewardReady(SdkTools.AdsDefine.SlotIdDefine.rewardId2))
         {
             powerfulBtn.GetComponent<Button>().interactable = false;
         }else
@@ -505,18 +505,18 @@ public class InGame : MonoBehaviour
         {
             string adsId = parms[0] as string;
 
-            if(adsId=="21556")
+            if(adsId==SdkTools.AdsDefine.SlotIdDefine.rewardId2)
             {
                  // A fresh ad is requested after every result for this id, whether the ad
                  // succeeded or failed.
-                 SdkTools.AdsManager.Instance.LoadRewardAds("21556");
-            if (!System.Convert.ToBoolean(parms[1]) || adsId != "21556")
+                 SdkTools.AdsManager.Instance.LoadRewardAds(SdkTools.AdsDefine.SlotIdDefine.rewardId2);
+            if (!System.Convert.ToBoolean(parms[1]) || adsId != SdkTools.AdsDefine.SlotIdDefine.rewardId2)
             {
                   SdkTools.ReporterManager.Instance.TrackEvent("Ad_Video_Fail_Times", "", "");
                   return;
             }
 
-              if (System.Convert.ToBoolean(parms[1]) && adsId == "21556")
+              if (System.Convert.ToBoolean(parms[1]) && adsId == SdkTools.AdsDefine.SlotIdDefine.rewardId2)
             {
                 ispowerful = true;
                 // With zero experience the flag is still set, but nothing is paid and the buttons

@@ -260,7 +260,7 @@ public class MainManager : MonoBehaviour
 		SdkTools.ReporterManager.Instance.TrackEvent("Stronger_Show", "", "");
 		MsgDispatcher.AddEventListener("Ads_RewardShowPlay", ShowRewardAdsFinish);
 
-		if (!SdkTools.AdsManager.Instance.IsRewardReady("21555"))
+		if (!SdkTools.AdsManager.Instance.IsRewardReady(SdkTools.AdsDefine.SlotIdDefine.rewardId1))
 		{
 			powerfulBtn.GetComponent<Button>().interactable = false;
 		}
@@ -373,7 +373,7 @@ public class MainManager : MonoBehaviour
 
     void ShowInterstitialAds()
     {
-		SdkTools.AdsManager.Instance.ShowRewardAds("21555");
+		SdkTools.AdsManager.Instance.ShowRewardAds(SdkTools.AdsDefine.SlotIdDefine.rewardId1);
 		Debug.Log("播放");
     }
 
@@ -386,9 +386,9 @@ public class MainManager : MonoBehaviour
             Debug.Log(adsID);
 
 			Debug.Log(Convert.ToBoolean(parms[1]));
-			if (adsID == "21555")
+			if (adsID == SdkTools.AdsDefine.SlotIdDefine.rewardId1)
 			{
-				if(Convert.ToBoolean(parms[1]) && adsID == "21555")
+				if(Convert.ToBoolean(parms[1]) && adsID == SdkTools.AdsDefine.SlotIdDefine.rewardId1)
 				{
 					Debug.Log("播放完成");
 					isPowerful = true;
@@ -401,7 +401,7 @@ public class MainManager : MonoBehaviour
                 {
 					SdkTools.ReporterManager.Instance.TrackEvent("Ad_Video_Fail_Times", "", "");
 				}
-				SdkTools.AdsManager.Instance.LoadRewardAds("21555");
+				SdkTools.AdsManager.Instance.LoadRewardAds(SdkTools.AdsDefine.SlotIdDefine.rewardId1);
 			}
 		}
 	}

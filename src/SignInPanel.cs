@@ -393,7 +393,7 @@ public class SignInPanel : MonoBehaviour
     }
     /// <summary>
     /// Only requests the ad; the reward is granted later in OnPowerfulDispose, when
-    /// Ads_RewardShowPlay is raised for placement 21601.
+    /// Ads_RewardShowPlay is raised for placement rewardId3.
     /// </summary>
     public void OnPowerfulClick()
     {
@@ -401,7 +401,7 @@ public class SignInPanel : MonoBehaviour
         {
             return;
         }
-        SdkTools.AdsManager.Instance.ShowRewardAds("21601");
+        SdkTools.AdsManager.Instance.ShowRewardAds(SdkTools.AdsDefine.SlotIdDefine.rewardId3);
         SdkTools.ReporterManager.Instance.TrackEvent("Sign_Further_Click", string.Empty, string.Empty);
 
 
@@ -419,10 +419,10 @@ public class SignInPanel : MonoBehaviour
         if (parms.Length > 0)
         {
             string str = parms[0] as string;
-            if (str == "21601")
+            if (str == SdkTools.AdsDefine.SlotIdDefine.rewardId3)
             {
-                SdkTools.AdsManager.Instance.LoadRewardAds("21601");
-                if (!Convert.ToBoolean(parms[1]) || (str != "21601"))
+                SdkTools.AdsManager.Instance.LoadRewardAds(SdkTools.AdsDefine.SlotIdDefine.rewardId3);
+                if (!Convert.ToBoolean(parms[1]) || (str != SdkTools.AdsDefine.SlotIdDefine.rewardId3))
                 {
                     SdkTools.ReporterManager.Instance.TrackEvent("Ad_Video_Fail_Times", string.Empty, string.Empty);
                    
@@ -626,12 +626,12 @@ public class SignInPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Final say on powerfulBtn: off when the 21601 reward ad is not loaded. When the ad is loaded,
+    /// Final say on powerfulBtn: off when the rewardId3 reward ad is not loaded. When the ad is loaded,
     /// the button turns on only for a new day; otherwise it keeps the off state Init gave it.
     /// </summary>
     private void AdsInint()
     {
-        if (!SdkTools.AdsManager.Instance.IsRewardReady("21601"))
+        if (!SdkTools.AdsManager.Instance.IsRewardReady(SdkTools.AdsDefine.SlotIdDefine.rewardId3))
         {
             powerfulBtn.GetComponent<Button>().interactable = false;
         }
