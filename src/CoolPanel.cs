@@ -181,21 +181,21 @@ public class CoolPanel : MonoBehaviour
 
 	private void RoleSelect(int index)
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string hint = string.Empty;
+		string luck = string.Empty;
 		switch (index)
 		{
 		case 1:
-			text = "Speed + 5%";
-			text2 = "Gain with signing in for 3 days";
+			hint = "Speed + 5%";
+			luck = "Gain with signing in for 3 days";
 			break;
 		case 2:
-			text = "Speed + 5%";
-			text2 = "Level Gold unlocked";
+			hint = "Speed + 5%";
+			luck = "Level Gold unlocked";
 			break;
 		case 3:
-			text = "Speed + 10%";
-			text2 = "3000";
+			hint = "Speed + 10%";
+			luck = "3000";
 			if (PlayerPrefs.GetInt("Gold") >= data.Roles[roleNum].rolePrice)
 			{
 				RoleBuyBtn.interactable = true;
@@ -206,8 +206,8 @@ public class CoolPanel : MonoBehaviour
 			}
 			break;
 		}
-		hintText.text = text;
-		luckText.text = text2;
+		hintText.text = hint;
+		luckText.text = luck;
 	}
 
 	public void OnRoleBuyClick()
@@ -226,9 +226,9 @@ public class CoolPanel : MonoBehaviour
 		changeColorNum = 0;
 		roleColorImage.sprite = roleColorSprites[0];
 		player.players.GetComponent<SpriteRenderer>().sprite = data.Roles[num].roleColors[0].defense;
-		UnityEngine.Object.Destroy(player.transform.GetChild(2).GetChild(0).gameObject);
-		GameObject gameObject = UnityEngine.Object.Instantiate(data.Roles[0].defense[0], player.transform.GetChild(2));
-		gameObject.transform.position = player.transform.GetChild(2).position;
+		Destroy(player.transform.GetChild(2).GetChild(0).gameObject);
+		GameObject defense = Instantiate(data.Roles[0].defense[0], player.transform.GetChild(2));
+		defense.transform.position = player.transform.GetChild(2).position;
 	}
 
 	public void LeftChangeColors()
@@ -256,12 +256,12 @@ public class CoolPanel : MonoBehaviour
 		SdkTools.ReporterManager.Instance.TrackEvent("Changes_Color_Click", string.Empty, string.Empty);
 		roleColorImage.sprite = roleColorSprites[changeColorNum];
 		player.players.GetComponent<SpriteRenderer>().sprite = data.Roles[roleNum].roleColors[changeColorNum].defense;
-		UnityEngine.Object.Destroy(player.transform.GetChild(2).GetChild(0).gameObject);
-		GameObject gameObject = UnityEngine.Object.Instantiate(data.Roles[0].defense[changeColorNum], player.transform.GetChild(2));
-		gameObject.transform.position = player.transform.GetChild(2).position;
+		Destroy(player.transform.GetChild(2).GetChild(0).gameObject);
+		GameObject defense = Instantiate(data.Roles[0].defense[changeColorNum], player.transform.GetChild(2));
+		defense.transform.position = player.transform.GetChild(2).position;
 		if (player.transform.GetChild(2).childCount > 1)
 		{
-			UnityEngine.Object.Destroy(player.transform.GetChild(2).GetChild(0).gameObject);
+			Destroy(player.transform.GetChild(2).GetChild(0).gameObject);
 		}
 	}
 
@@ -342,21 +342,21 @@ public class CoolPanel : MonoBehaviour
 
 	private void ArmsSelect(int index)
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string hint = string.Empty;
+		string luck = string.Empty;
 		switch (index)
 		{
 		case 1:
-			text = "Opening fireworks+3";
-			text2 = "Level Silver unlocked";
+			hint = "Opening fireworks+3";
+			luck = "Level Silver unlocked";
 			break;
 		case 2:
-			text = "Opening fireworks+4";
-			text2 = "Gain with signing in for 2 days";
+			hint = "Opening fireworks+4";
+			luck = "Gain with signing in for 2 days";
 			break;
 		case 3:
-			text = "Opening fireworks+5";
-			text2 = "400";
+			hint = "Opening fireworks+5";
+			luck = "400";
 			if (PlayerPrefs.GetInt("Gold") >= data.kinfes[armsNum].KinfePrice)
 			{
 				armsBuyBtn.interactable = true;
@@ -367,8 +367,8 @@ public class CoolPanel : MonoBehaviour
 			}
 			break;
 		case 4:
-			text = "Opening fireworks+5";
-			text2 = "400";
+			hint = "Opening fireworks+5";
+			luck = "400";
 			if (PlayerPrefs.GetInt("Gold") >= data.kinfes[armsNum].KinfePrice)
 			{
 				armsBuyBtn.interactable = true;
@@ -379,8 +379,8 @@ public class CoolPanel : MonoBehaviour
 			}
 			break;
 		case 5:
-			text = "Opening fireworks+6";
-			text2 = "900";
+			hint = "Opening fireworks+6";
+			luck = "900";
 			if (PlayerPrefs.GetInt("Gold") >= data.kinfes[armsNum].KinfePrice)
 			{
 				armsBuyBtn.interactable = true;
@@ -391,12 +391,12 @@ public class CoolPanel : MonoBehaviour
 			}
 			break;
 		case 6:
-			text = "Opening fireworks+6";
-			text2 = "Gain with signing in for 7 days";
+			hint = "Opening fireworks+6";
+			luck = "Gain with signing in for 7 days";
 			break;
 		case 7:
-			text = "Opening fireworks+7";
-			text2 = "1500";
+			hint = "Opening fireworks+7";
+			luck = "1500";
 			if (PlayerPrefs.GetInt("Gold") >= data.kinfes[armsNum].KinfePrice)
 			{
 				armsBuyBtn.interactable = true;
@@ -407,8 +407,8 @@ public class CoolPanel : MonoBehaviour
 			}
 			break;
 		case 8:
-			text = "Opening fireworks+7";
-			text2 = "1500";
+			hint = "Opening fireworks+7";
+			luck = "1500";
 			if (PlayerPrefs.GetInt("Gold") >= data.kinfes[armsNum].KinfePrice)
 			{
 				armsBuyBtn.interactable = true;
@@ -419,8 +419,8 @@ public class CoolPanel : MonoBehaviour
 			}
 			break;
 		case 9:
-			text = "Opening fireworks+8";
-			text2 = "3000";
+			hint = "Opening fireworks+8";
+			luck = "3000";
 			if (PlayerPrefs.GetInt("Gold") >= data.kinfes[armsNum].KinfePrice)
 			{
 				armsBuyBtn.interactable = true;
@@ -431,8 +431,8 @@ public class CoolPanel : MonoBehaviour
 			}
 			break;
 		}
-		hintText.text = text;
-		luckText.text = text2;
+		hintText.text = hint;
+		luckText.text = luck;
 	}
 
 	private void SelectArmsBtnHint()
@@ -457,15 +457,15 @@ public class CoolPanel : MonoBehaviour
 		{
 			for (int i = 0; i < player.center.transform.childCount; i++)
 			{
-				UnityEngine.Object.Destroy(player.center.transform.GetChild(i).gameObject);
+				Destroy(player.center.transform.GetChild(i).gameObject);
 			}
 		}
 		for (int j = 0; j < data.kinfes[num].KinfeNum; j++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(data.kinfes[num].kinfePrb, player.center.transform);
-			gameObject.transform.position = player.center.transform.position;
-			gameObject.layer = player.center.gameObject.layer;
-			gameObject.name = data.kinfes[num].kinfePrb.name;
+			GameObject kinfe = Instantiate(data.kinfes[num].kinfePrb, player.center.transform);
+			kinfe.transform.position = player.center.transform.position;
+			kinfe.layer = player.center.gameObject.layer;
+			kinfe.name = data.kinfes[num].kinfePrb.name;
 		}
 	}
 
@@ -488,34 +488,34 @@ public class CoolPanel : MonoBehaviour
 
 	public void OnExitClick()
 	{
-		Tween t = game.rectTransform.DOMove(new Vector3(Screen.width / 2, (float)(-Screen.height) / 2f), 0.3f);
+		Tween t = game.rectTransform.DOMove(new Vector3(Screen.width / 2, -Screen.height / 2f), 0.3f);
 		player.transform.position = new Vector3(0f, 0f, 1f);
 		mainPanel.SetActive(true);
 		t.OnComplete(delegate
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		});
 	}
 
 	private void AdsInit()
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string weaponStr = string.Empty;
+		string roleStr = string.Empty;
 		for (int i = 1; i < 10; i++)
 		{
 			if (PlayerPrefs.GetInt("Arms" + i) == 1)
 			{
-				text = i + string.Empty;
+				weaponStr = i + string.Empty;
 			}
 		}
 		for (int j = 1; j < 4; j++)
 		{
 			if (PlayerPrefs.GetInt("Role" + j) == 1)
 			{
-				text2 = j + string.Empty;
+				roleStr = j + string.Empty;
 			}
 		}
-		SdkTools.ReporterManager.Instance.TrackEvent("Unlock_Weapon", text, string.Empty);
-		SdkTools.ReporterManager.Instance.TrackEvent("Unlock_Role", text2, string.Empty);
+		SdkTools.ReporterManager.Instance.TrackEvent("Unlock_Weapon", weaponStr, string.Empty);
+		SdkTools.ReporterManager.Instance.TrackEvent("Unlock_Role", roleStr, string.Empty);
 	}
 }

@@ -16,7 +16,7 @@ public class GoldContorll : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
-		GoldText = base.transform.GetChild(0).GetComponent<Text>();
+		GoldText = transform.GetChild(0).GetComponent<Text>();
 	}
 
 	private void OnEnable()
@@ -42,7 +42,7 @@ public class GoldContorll : MonoBehaviour
 			goldNum += num;
 			PlayerPrefs.SetInt("Gold", goldNum);
 			GoldText.text = PlayerPrefs.GetInt("Gold") + string.Empty;
-			if (UnityEngine.Object.FindObjectOfType<InGame>() != null)
+			if (FindObjectOfType<InGame>() != null)
 			{
 				InGame.instance.IsAniOver++;
 				InGame.instance.IsAniOverGame();
@@ -62,7 +62,7 @@ public class GoldContorll : MonoBehaviour
 			sb.Length = 0;
 			yield return new WaitForSeconds(0.01f);
 		}
-		if (UnityEngine.Object.FindObjectOfType<InGame>() != null)
+		if (FindObjectOfType<InGame>() != null)
 		{
 			InGame.instance.IsAniOver++;
 			InGame.instance.IsAniOverGame();

@@ -355,9 +355,9 @@ public class MainManager : MonoBehaviour
 
 		for (int i = 0; i < count; i++)
         {
-			GameObject gameObject = Instantiate(data.kinfes[kinfeNum].kinfePrb, player.center.transform);
-			gameObject.layer = player.center.gameObject.layer;
-            gameObject.name = data.kinfes[kinfeNum].kinfePrb.name;
+			GameObject kinfe = Instantiate(data.kinfes[kinfeNum].kinfePrb, player.center.transform);
+			kinfe.layer = player.center.gameObject.layer;
+            kinfe.name = data.kinfes[kinfeNum].kinfePrb.name;
         }
 
         player.players.gameObject.GetComponent<SpriteRenderer>().sprite = data.Roles[CharNum].roleColors[colorNum].defense;
@@ -367,8 +367,8 @@ public class MainManager : MonoBehaviour
 			Destroy(player.transform.GetChild(2).GetChild(0).gameObject);
 		}
 
-		GameObject gameObject2 = Instantiate(data.Roles[0].defense[colorNum], player.transform.GetChild(2));
-		gameObject2.transform.position = player.transform.GetChild(2).position;
+		GameObject defense = Instantiate(data.Roles[0].defense[colorNum], player.transform.GetChild(2));
+		defense.transform.position = player.transform.GetChild(2).position;
 	}
 
     void ShowInterstitialAds()

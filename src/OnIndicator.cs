@@ -14,11 +14,11 @@ public class OnIndicator : MonoBehaviour
 
         for (int i = 0; i < data.levels[index].LevelLeader; i++)
         {
-            GameObject gameObject = Instantiate(indicatorPrb, this.transform.GetChild(0));
-            gameObject.GetComponent<LocationIndicator>().TargetToIndicate = GameManager.instance.leaders[i];
+            GameObject indicator = Instantiate(indicatorPrb, this.transform.GetChild(0));
+            indicator.GetComponent<LocationIndicator>().TargetToIndicate = GameManager.instance.leaders[i];
             int roleNum = GameManager.instance.leaders[i].GetComponent<Leader>().roleSpriteNum;
             int colorNum = GameManager.instance.leaders[i].GetComponent<Leader>().roleColorNum;
-            gameObject.transform.GetChild(0).GetComponent<Image>().sprite = data.Roles[roleNum].roleColors[colorNum].defense;
+            indicator.transform.GetChild(0).GetComponent<Image>().sprite = data.Roles[roleNum].roleColors[colorNum].defense;
         }
     }
 }

@@ -373,14 +373,14 @@ public class PlayerControl : MonoBehaviour {
         string NoLinkName = center.kinfeName;//没有连接刀的名字
         if (other.transform.name != NoLinkName) {
             ObjectManager.Instance.RecyleOneObject(other.gameObject);//回收没连接刀的模型
-            GameObject gameObject = ObjectManager.Instance.GetOneObjectName(NoLinkName);//得到连接刀的模型
-            gameObject.transform.position = other.transform.position;//赋值位置
-            gameObject.layer = base.gameObject.layer;
-            KinfeControl linKinfe = gameObject.GetComponent<KinfeControl>();
-            if (gameObject.transform.parent == null) {
-                gameObject.transform.parent = center.transform;
-                if (gameObject.transform.parent.tag == "CenterPos") {
-                    linKinfe.center = gameObject.transform.parent.GetComponent<CenterPos>();
+            GameObject kinfeObject = ObjectManager.Instance.GetOneObjectName(NoLinkName);//得到连接刀的模型
+            kinfeObject.transform.position = other.transform.position;//赋值位置
+            kinfeObject.layer = gameObject.layer;
+            KinfeControl linKinfe = kinfeObject.GetComponent<KinfeControl>();
+            if (kinfeObject.transform.parent == null) {
+                kinfeObject.transform.parent = center.transform;
+                if (kinfeObject.transform.parent.tag == "CenterPos") {
+                    linKinfe.center = kinfeObject.transform.parent.GetComponent<CenterPos>();
                 }
             }
             KinfeControl.IsSettingPos = true;
@@ -390,7 +390,7 @@ public class PlayerControl : MonoBehaviour {
             other.transform.parent = null;
         }
         else {
-            other.gameObject.layer = base.gameObject.layer;
+            other.gameObject.layer = gameObject.layer;
             KinfeControl.IsSettingPos = true;
             otherKinfeControl.center.isCenterRig = false;//关闭中心刚体，位置自己控制，改为从左至右
             otherKinfeControl.IsJoinPos = true;//等于TRUE，位置重新赋值
