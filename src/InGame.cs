@@ -267,8 +267,8 @@ public class InGame : MonoBehaviour
 
             // Example: 5 kills in second place with 120 KinfeNum give num 4, ranking 4 and RestNum
             // 5, so 13 experience; coins are 25 + 20 = 45.
-            GradeNum = (num + ranking + RestNum);
-            GoldNum = (goldNum + goldRank);
+            GradeNum = num + ranking + RestNum;
+            GoldNum = goldNum + goldRank;
 
 
             Indicator.SetActive(false);

@@ -57,21 +57,15 @@ public class NodeControl : MonoBehaviour
 
     public Transform RandomOneLeaderNode()
     {
-        int num = 0;
-        int i = 0;
-
-        num = Random.Range(0, LeaderNums.Count);
-        i = LeaderNums[num];
+        int num = Random.Range(0, LeaderNums.Count);
+        int i = LeaderNums[num];
         LeaderNums.RemoveAt(num);
         return LeaderNode.transform.GetChild(i);
     }
     public Transform RandomOneObstacleNodeNode()
     {
-        int num = 0;
-        int i = 0;
-
-        num = Random.Range(0, ObNums.Count);
-        i = ObNums[num];
+        int num = Random.Range(0, ObNums.Count);
+        int i = ObNums[num];
         ObNums.RemoveAt(num);
         return ObstacleNode.transform.GetChild(i);
     }

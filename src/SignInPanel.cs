@@ -572,8 +572,7 @@ public class SignInPanel : MonoBehaviour
         PlayerPrefs.SetInt("Index", i - 1);
         // Written in the current culture's format and read back by DateTime.Parse in JudgeTime, so
         // both must run under the same culture.
-        string s = DateTime.Now.ToString();
-        PlayerPrefs.SetString("Time", s);
+        PlayerPrefs.SetString("Time", DateTime.Now.ToString());
         powerfulBtn.interactable = false;
     }
 
@@ -585,7 +584,7 @@ public class SignInPanel : MonoBehaviour
     public bool JudgeTime()
     {
         string time = PlayerPrefs.GetString("Time");
-        if (PlayerPrefs.GetString("Time") == string.Empty)
+        if (time == string.Empty)
         {
             return true;
         }

@@ -18,7 +18,7 @@ public class ToAndroidJavaClass
                 m_Instance = new ToAndroidJavaClass();
             }
 
-            return m_Instance; ;
+            return m_Instance;
         }
     }
 
@@ -44,8 +44,7 @@ public class ToAndroidJavaClass
         using AndroidJavaObject currentActivity = m_AndroidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
         if (currentActivity != null)
         {
-            var result = currentActivity.Call<T>(funcName, parms);
-            return result;
+            return currentActivity.Call<T>(funcName, parms);
         }
         else
         {

@@ -167,8 +167,7 @@ namespace SdkTools
             }
             // A load is requested only when the slot is not already ready, so repeated calls do
             // not reload a filled slot.
-            var result = VXRewardsAds.IsAdReady(adsObjName, slotId);
-            if(!result)
+            if(!VXRewardsAds.IsAdReady(adsObjName, slotId))
             {
                 VXRewardsAds.LoadRewardAd(adsObjName, slotId);
             }
@@ -176,8 +175,7 @@ namespace SdkTools
 
         public bool IsRewardReady(string slotId)
         {
-            var result = VXRewardsAds.IsAdReady(adsObjName, slotId);
-            return result;
+            return VXRewardsAds.IsAdReady(adsObjName, slotId);
         }
 
         /// <summary>
@@ -190,8 +188,7 @@ namespace SdkTools
             {
                 return;
             }
-            var result = VXRewardsAds.IsAdReady(adsObjName, slotId);
-            if(result)
+            if(VXRewardsAds.IsAdReady(adsObjName, slotId))
             {
                 VXRewardsAds.PlayRewardAd(adsObjName, slotId);
                 AddUpAdsCount(slotId);
@@ -204,8 +201,7 @@ namespace SdkTools
             {
                 return;
             }
-            var result = VXInterstitialAds.IsAdReady(adsObjName, insertId);
-            if(!result)
+            if(!VXInterstitialAds.IsAdReady(adsObjName, insertId))
             {
                 VXInterstitialAds.LoadAd(adsObjName, insertId);
             }
@@ -213,8 +209,7 @@ namespace SdkTools
 
         public bool IsInterstitialReady(string insertId)
         {
-            var result = VXInterstitialAds.IsAdReady(adsObjName, insertId);
-            return result;
+            return VXInterstitialAds.IsAdReady(adsObjName, insertId);
         }
 
         public void ShowInterstitialAds(string insertId)
@@ -225,8 +220,7 @@ namespace SdkTools
             }
             // When the ad is not ready, this call only starts a load, so the caller must call
             // again later to show it.
-            var result = VXInterstitialAds.IsAdReady(adsObjName, insertId);
-            if(result)
+            if(VXInterstitialAds.IsAdReady(adsObjName, insertId))
             {
                 VXInterstitialAds.ShowAd(adsObjName, insertId);
                 AddUpAdsCount(insertId);
@@ -347,8 +341,7 @@ namespace SdkTools
                 }
                 else
                 {
-                    int sourceNum = this.adsPlayCountDic[slotId];
-                    this.adsPlayCountDic[slotId] = sourceNum + addNum;
+                    this.adsPlayCountDic[slotId] += addNum;
                 }
                 returnPlayNum = this.adsPlayCountDic[slotId];
             }
@@ -371,7 +364,7 @@ namespace SdkTools
 
         private void AddUpAdsCount(string slotId)
         {
-            int newCount = this.AddAdsPlayNum(slotId, 1);
+            this.AddAdsPlayNum(slotId, 1);
         }
 
         /// <summary>
