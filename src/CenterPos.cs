@@ -15,7 +15,7 @@ public class CenterPos : MonoBehaviour
     Leader leader;
     public GameObject DefenseBg;//格挡背景
     [HideInInspector]
-    public static float f;//记录刀长度，用于hpandvolume缓动
+    public static float vibrateFrames;//frames since the last vibration; the next is sent at 0
     [HideInInspector]
     public static bool isVibrate = false;
     private void Awake()

@@ -63,7 +63,7 @@ public class CoolPanel : MonoBehaviour
 		mainCamera = Camera.main;
 		game = GetComponent<Image>();
 		data = MyScriptsSaveData.GetManagerVars();
-		AdsInit();
+		ReportUnlocks();
 		if (GameObject.Find("Player") != null)
 		{
 			player = GameObject.Find("Player").transform.GetComponent<PlayerControl>();
@@ -497,7 +497,7 @@ public class CoolPanel : MonoBehaviour
 		});
 	}
 
-	private void AdsInit()
+	private void ReportUnlocks()
 	{
 		string weaponStr = string.Empty;
 		string roleStr = string.Empty;

@@ -46,9 +46,9 @@ public class GameManager : MonoBehaviour
         int ObsNum = data.levels[LevelNum].LevelObstacle;
 
 
+        int DiffOneNum = 0;
         int DiffTwoNum = 0;
         int DiffThrNum = 0;
-        int DiffFouNum = 0;
         GameObject leaderPrb = data.LeaderPrb;
         GameObject obstacleone = data.ObstaclePrbOne;
         GameObject obstacletwo = data.ObstaclePrbTwo;
@@ -91,7 +91,7 @@ public class GameManager : MonoBehaviour
                 leader.GetComponent<Leader>().roleSpriteNum = index;
                 leader.GetComponent<Leader>().kinfeNum = kinfeIndex;
 
-                if (DiffTwoNum < data.levels[LevelNum].LevelDiffOneNum)
+                if (DiffOneNum < data.levels[LevelNum].LevelDiffOneNum)
                 {
                     int addNum = Random.Range(2, 4);
                     for (int j = 0; j < addNum; j++)
@@ -101,9 +101,9 @@ public class GameManager : MonoBehaviour
                         kinfe.layer = LayerMask.NameToLayer(Gname);
                     }
                     leader.GetComponent<Leader>().levelNum = 0;
-                    DiffTwoNum++;
+                    DiffOneNum++;
                 }
-                else if (DiffThrNum < data.levels[LevelNum].LevelDiffTwoNum)
+                else if (DiffTwoNum < data.levels[LevelNum].LevelDiffTwoNum)
                 {
                     int addNum = Random.Range(4, 8);
 
@@ -114,9 +114,9 @@ public class GameManager : MonoBehaviour
                         kinfe.layer = LayerMask.NameToLayer(Gname);
                     }
                     leader.GetComponent<Leader>().levelNum = 1;
-                    DiffThrNum++;
+                    DiffTwoNum++;
                 }
-                else if (DiffFouNum < data.levels[LevelNum].LevelDiffThrNum)
+                else if (DiffThrNum < data.levels[LevelNum].LevelDiffThrNum)
                 {
                     int addNum = Random.Range(8, 14);
 
@@ -127,7 +127,7 @@ public class GameManager : MonoBehaviour
                         kinfe.layer = LayerMask.NameToLayer(Gname);
                     }
                     leader.GetComponent<Leader>().levelNum = 2;
-                    DiffFouNum++;
+                    DiffThrNum++;
                 }
 
 
@@ -141,19 +141,19 @@ public class GameManager : MonoBehaviour
                 {
                     case 1:
                         GameObject oneObsPrb = Instantiate(obstacleone, Obstacle);
-                        oneObsPrb.transform.position = NodeControl.instance.RandomOneObstacleNodeNode().position;
+                        oneObsPrb.transform.position = NodeControl.instance.RandomOneObstacleNode().position;
                         break;
                     case 2:
                         GameObject twoObsPrb = Instantiate(obstacletwo, Obstacle);
-                        twoObsPrb.transform.position = NodeControl.instance.RandomOneObstacleNodeNode().position;
+                        twoObsPrb.transform.position = NodeControl.instance.RandomOneObstacleNode().position;
                         break;
                     case 3:
                         GameObject thrObsPrb = Instantiate(obstaclethr, Obstacle);
-                        thrObsPrb.transform.position = NodeControl.instance.RandomOneObstacleNodeNode().position;
+                        thrObsPrb.transform.position = NodeControl.instance.RandomOneObstacleNode().position;
                         break;
                     case 4:
                         GameObject fourObsPrb = Instantiate(data.ObstaclePrbFour, Obstacle);
-                        fourObsPrb.transform.position = NodeControl.instance.RandomOneObstacleNodeNode().position;
+                        fourObsPrb.transform.position = NodeControl.instance.RandomOneObstacleNode().position;
                         break;
                     default:
                         break;

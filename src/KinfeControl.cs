@@ -454,14 +454,14 @@ public class KinfeControl : MonoBehaviour {
 	{
         if (PlayerPrefs.GetInt("Shake") != 0)
             return;
-		if(CenterPos.f==0)
+		if(CenterPos.vibrateFrames==0)
 		{
                 PluginsUtil.SetVibrator(nums);
 		}
-		CenterPos.f++;
-		if(CenterPos.f*Time.deltaTime>5)
+		CenterPos.vibrateFrames++;
+		if(CenterPos.vibrateFrames*Time.deltaTime>5)
 		{
-			CenterPos.f=0;
+			CenterPos.vibrateFrames=0;
 			CenterPos.isVibrate=false;
 		}
 	}

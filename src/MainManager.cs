@@ -284,7 +284,7 @@ public class MainManager : MonoBehaviour
 	public void OnPowerfulClick()
     {
 		SdkTools.ReporterManager.Instance.TrackEvent("Stronger_Play_Click", "", "");
-		ShowInterstitialAds();
+		ShowRewardAds();
     }
 
 	void NameText()
@@ -371,7 +371,7 @@ public class MainManager : MonoBehaviour
 		defense.transform.position = player.transform.GetChild(2).position;
 	}
 
-    void ShowInterstitialAds()
+    void ShowRewardAds()
     {
 		SdkTools.AdsManager.Instance.ShowRewardAds(SdkTools.AdsDefine.SlotIdDefine.rewardId1);
 		Debug.Log("播放");

@@ -39,9 +39,9 @@ public class NodeControl : MonoBehaviour
         return transform.GetChild(i);
     }
 
-    public void RandomKinfeNode(int leaderNum)
+    public void RandomKinfeNode(int nodeNum)
     {
-        for (int i = 0; i < leaderNum; i++)
+        for (int i = 0; i < nodeNum; i++)
         {
             var num = Random.Range(0, transform.childCount);
             if (transform.GetChild(num).gameObject.activeSelf)
@@ -62,7 +62,7 @@ public class NodeControl : MonoBehaviour
         LeaderNums.RemoveAt(num);
         return LeaderNode.transform.GetChild(i);
     }
-    public Transform RandomOneObstacleNodeNode()
+    public Transform RandomOneObstacleNode()
     {
         int num = Random.Range(0, ObNums.Count);
         int i = ObNums[num];

@@ -31,7 +31,7 @@ public class ObstacleControl : MonoBehaviour
         if (state!=ObstacleState.Normal)
         {
             startPos = transform.position;
-            targetPos = NodeControl.instance.RandomOneObstacleNodeNode().position;
+            targetPos = NodeControl.instance.RandomOneObstacleNode().position;
         }
     }
 

@@ -20,7 +20,7 @@ static class World
         TalkingDataPlugin.Events.Clear();
         AndroidJavaObject.Calls.Clear();
         CenterPos.isVibrate = false;
-        CenterPos.f = 0;
+        CenterPos.vibrateFrames = 0;
         typeof(AdsManager).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ((IDictionary)typeof(MsgDispatcher).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
