@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DefenseBg : MonoBehaviour
 {
-    float f;
+    float frames;
 
     bool isActive;
     GameObject child3;
@@ -21,37 +21,37 @@ public class DefenseBg : MonoBehaviour
         child3.GetComponent<SpriteRenderer>().sprite = transform.GetChild(0).GetComponent<SpriteRenderer>().sprite;
         child4.GetComponent<SpriteRenderer>().sprite = transform.GetChild(1).GetComponent<SpriteRenderer>().sprite;
 
-        if (f * Time.deltaTime > 0.1f)
+        if (frames * Time.deltaTime > 0.1f)
         {
             child3.SetActive(false);
             child4.SetActive(false);
         }
-        f++;
-        if (f * Time.deltaTime > 0.1f)
+        frames++;
+        if (frames * Time.deltaTime > 0.1f)
         {
             transform.GetChild(0).gameObject.SetActive(true);
             transform.GetChild(1).gameObject.SetActive(true);
             transform.GetChild(0).transform.localScale = new Vector3(1.1f, 1.1f, 1.1f);
             transform.GetChild(1).transform.localScale = new Vector3(1.1f, 1.1f, 1.1f);
         }
-        if (f * Time.deltaTime > 0.2f)
+        if (frames * Time.deltaTime > 0.2f)
         {
             transform.GetChild(0).transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
         }
-        if (f * Time.deltaTime > 0.4f)
+        if (frames * Time.deltaTime > 0.4f)
         {
             transform.GetChild(1).transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
         }
-        if (f * Time.deltaTime > 0.5f)
+        if (frames * Time.deltaTime > 0.5f)
         {
             transform.GetChild(0).transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
         }
-        if (f * Time.deltaTime > 0.6f)
+        if (frames * Time.deltaTime > 0.6f)
         {
             transform.GetChild(1).transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
         }
 
-        if (f * Time.deltaTime > 0.7f)
+        if (frames * Time.deltaTime > 0.7f)
         {
             transform.GetChild(0).gameObject.SetActive(false);
             transform.GetChild(1).gameObject.SetActive(false);
@@ -66,28 +66,28 @@ public class DefenseBg : MonoBehaviour
             child4.SetActive(true);
         }
 
-        if (f * Time.deltaTime > 0.8f)
+        if (frames * Time.deltaTime > 0.8f)
         {
             child3.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
         }
 
-        if (f * Time.deltaTime > 0.9f)
+        if (frames * Time.deltaTime > 0.9f)
         {
             child4.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
         }
 
-        if (f * Time.deltaTime > 1f)
+        if (frames * Time.deltaTime > 1f)
         {
             child3.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
         }
-        if (f * Time.deltaTime > 1.1f)
+        if (frames * Time.deltaTime > 1.1f)
         {
             child4.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
         }
 
-        if (f * Time.deltaTime > 1.3f)
+        if (frames * Time.deltaTime > 1.3f)
         {
-            f = 0;
+            frames = 0;
         }
 
     }

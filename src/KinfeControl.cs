@@ -3,7 +3,7 @@ using GameFramework;
 
 public class KinfeControl : MonoBehaviour {
 	public KinfeState state;
-	private float h;
+	private float flyFrames;
 	private Vector2 m_preVelocity = new Vector2(4f, 0);
 	[HideInInspector]
 	public static bool IsSettingPos = true;
@@ -20,7 +20,7 @@ public class KinfeControl : MonoBehaviour {
     public bool IsDead;
     private bool isAni;
     private MyScriptsSaveData data;
-    private long[] nums ={ 0, 125 };
+    private long[] vibratePattern ={ 0, 125 };
 	public int i ;
     private float angle;
     private float speed;
@@ -433,15 +433,15 @@ public class KinfeControl : MonoBehaviour {
     void KinfeFarceTime()
     {
         transform.Rotate(new Vector3(0f, 0f, -20f));
-        h++;
-		if (h*Time.deltaTime>0.5f) {
+        flyFrames++;
+		if (flyFrames*Time.deltaTime>0.5f) {
 			gameObject.layer=LayerMask.NameToLayer("Normal");
 			box.isTrigger=true;
 			rigidbody.constraints=RigidbodyConstraints2D.FreezeAll;
 			IsRig=false;
-			h=0;
+			flyFrames=0;
 		}
-		if (h*Time.deltaTime>0.1f) {
+		if (flyFrames*Time.deltaTime>0.1f) {
 			IsSettingPos=true;
 		}
 		
@@ -456,7 +456,7 @@ public class KinfeControl : MonoBehaviour {
             return;
 		if(CenterPos.vibrateFrames==0)
 		{
-                PluginsUtil.SetVibrator(nums);
+                PluginsUtil.SetVibrator(vibratePattern);
 		}
 		CenterPos.vibrateFrames++;
 		if(CenterPos.vibrateFrames*Time.deltaTime>5)
@@ -466,14 +466,14 @@ public class KinfeControl : MonoBehaviour {
 		}
 	}
 
-    float a=0;
+    float aniFrames=0;
     bool isAniOver = false;
     /// <summary>
     /// 第一次碰撞动画
     /// </summary>
     void Animation()
     {
-        a++;
+        aniFrames++;
         if (gameObject.layer == LayerMask.NameToLayer("Player"))
         {
             if (transform.parent != null && transform.parent.tag.Contains("CenterPos"))
@@ -483,16 +483,16 @@ public class KinfeControl : MonoBehaviour {
                 {
                     isAniOver = true;
                 }
-                if (a*Time.deltaTime<0.2f)
+                if (aniFrames*Time.deltaTime<0.2f)
                 {
                     player.renderer.sprite = data.Roles[player.roleNum].roleColors[player.colorNum].snicker;
                     player.gameAni = false;
                 }
-                if (a*Time.deltaTime>2.5f)
+                if (aniFrames*Time.deltaTime>2.5f)
                 {
                     isAni = false;
                     isAniOver = false;
-                    a = 0;
+                    aniFrames = 0;
                     if (center.state==KinfeState.attack)
                     {
                         transform.parent.parent.GetComponent<PlayerControl>().renderer.sprite = data.Roles[player.roleNum].roleColors[player.colorNum].attack;
@@ -515,7 +515,7 @@ public class KinfeControl : MonoBehaviour {
                 leader.renderers.sprite = data.Roles[leader.roleSpriteNum].roleColors[leader.roleColorNum].snicker;
                 leader.gameAni = false;
                 SoundController.Instance.PlayMusic("Snicker");
-                if (a*Time.deltaTime > 2f)
+                if (aniFrames*Time.deltaTime > 2f)
                 {
                     leader.gameAni = true;
                     if (center.state == KinfeState.attack)
@@ -527,7 +527,7 @@ public class KinfeControl : MonoBehaviour {
                         leader.renderers.sprite = data.Roles[leader.roleSpriteNum].roleColors[leader.roleColorNum].defense;
                     }
                     isAni = false;
-                    a = 0;
+                    aniFrames = 0;
                 }
             }
         }
@@ -540,20 +540,20 @@ public class KinfeControl : MonoBehaviour {
         transform.Rotate(new Vector3(0f, 0f, -15f));
         float x = 0;
         float y=0;
-        if (h == 0)
+        if (flyFrames == 0)
         {
             x = Random.Range(-4, 4);
             y = Random.Range(-4, 4);
             rigidbody.velocity = new Vector2(x, y);
         }
-        h++;
-        if (h*Time.deltaTime>0.3f)
+        flyFrames++;
+        if (flyFrames*Time.deltaTime>0.3f)
         {
             IsSettingPos = true;
             box.isTrigger = true;
             gameObject.layer= LayerMask.NameToLayer("Normal");
             rigidbody.constraints = RigidbodyConstraints2D.FreezeAll;
-            h = 0;
+            flyFrames = 0;
             IsDead = false;
         }
     }

@@ -39,11 +39,11 @@ public class Leader : MonoBehaviour
 
     public bool gameAni = true;
     private float aniFloat = 0;
-    private float ani_f;
+    private float aniTime;
 
     private KinfeControl kinfe;
 
-    private float g;
+    private float defenseCount;
     void Start()
     {
         Init();
@@ -106,7 +106,7 @@ public class Leader : MonoBehaviour
             return;
         }
         aniFloat++;
-        if (aniFloat * Time.deltaTime > ani_f)
+        if (aniFloat * Time.deltaTime > aniTime)
         {
             if (center.state == KinfeState.attack)
             {
@@ -130,8 +130,8 @@ public class Leader : MonoBehaviour
                     renderers.sprite = data.Roles[roleSpriteNum].roleColors[roleColorNum].defense;
                 }
             }
-            ani_f = UnityEngine.Random.Range(2, 10);
-            ani_f = ani_f * 0.1f;
+            aniTime = UnityEngine.Random.Range(2, 10);
+            aniTime = aniTime * 0.1f;
             aniFloat = 0;
         }
     }
@@ -383,8 +383,8 @@ public class Leader : MonoBehaviour
                                 {
                                     if (kinfe.state == KinfeState.defense)
                                     {
-                                        g++;
-                                        if (g>4.5f)
+                                        defenseCount++;
+                                        if (defenseCount>4.5f)
                                         {
                                             Debug.DrawLine(transform.position, hit[i].transform.position);
                                             if (nodeG != null)
@@ -402,9 +402,9 @@ public class Leader : MonoBehaviour
                                             }
                                             
                                         }
-                                        if (g>6.5f)
+                                        if (defenseCount>6.5f)
                                         {
-                                            g = 0;
+                                            defenseCount = 0;
                                             break;
                                         }
                                         DefenseOpen();
@@ -505,7 +505,7 @@ public class Leader : MonoBehaviour
         EndSearch();
     }
 
-    int f;
+    int loserFrames;
     bool isJudgeNum;
     void AinJudge()
     {
@@ -518,17 +518,17 @@ public class Leader : MonoBehaviour
             if (center.KinfeNum <= 5) 
             {
                 //在这里加了0.2f的时间
-                if (f*Time.deltaTime<0.2f)
+                if (loserFrames*Time.deltaTime<0.2f)
                 {
                     renderers.sprite = data.Roles[roleSpriteNum].roleColors[roleColorNum].loser;
                     gameAni = false;
                 }
-                f++;
+                loserFrames++;
             }
             //再线恢复1.8f的时间
-            if (f*Time.deltaTime>2)
+            if (loserFrames*Time.deltaTime>2)
             {
-                f = 0;
+                loserFrames = 0;
                 isJudgeNum = false;
                 if (center.state == KinfeState.attack)
                 {
@@ -576,9 +576,9 @@ public class Leader : MonoBehaviour
         }
     }
 
-    public IEnumerator WeaponSProp(int i)
+    public IEnumerator WeaponSProp(int num)
     {
-        while (i>0)
+        while (num>0)
         {
             GameObject game = Instantiate(data.kinfes[kinfeNum].kinfePrb, null);
             KinfeControl kinfe = game.GetComponent<KinfeControl>();
@@ -593,7 +593,7 @@ public class Leader : MonoBehaviour
             kinfe.IsRig = false;
             KinfeControl.IsSettingPos = true;
             game.transform.parent = center.transform;
-            i--;
+            num--;
             yield return new WaitForSeconds(0.2f);
         }
         InGame.instance.weaponText.gameObject.SetActive(false);

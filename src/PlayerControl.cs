@@ -97,11 +97,11 @@ public class PlayerControl : MonoBehaviour {
 
     float scaleNum;
     float aniFloat;
-    float ani_f;
+    float aniTime;
     public void PlayerGameAni() {
         if (!gameAni) return;
         aniFloat++;
-        if (aniFloat * Time.deltaTime > ani_f) {
+        if (aniFloat * Time.deltaTime > aniTime) {
             // 普通UI动画
             if (center.state == KinfeState.attack) {
                 if (renderer.sprite == data.Roles[roleNum].roleColors[colorNum].attack) {
@@ -119,8 +119,8 @@ public class PlayerControl : MonoBehaviour {
                     renderer.sprite = data.Roles[roleNum].roleColors[colorNum].defense;
                 }
             }
-            ani_f = UnityEngine.Random.Range(2, 10);
-            ani_f = ani_f * 0.1f;
+            aniTime = UnityEngine.Random.Range(2, 10);
+            aniTime = aniTime * 0.1f;
             aniFloat = 0;
         }
     }
@@ -323,7 +323,7 @@ public class PlayerControl : MonoBehaviour {
         }
     }
     bool isJudgeNum;
-    int f;
+    int loserFrames;
 
     /// <summary>
     /// 趣味动画
@@ -334,7 +334,7 @@ public class PlayerControl : MonoBehaviour {
         }
         if (isJudgeNum) {
             if (center.KinfeNum <= 5) {
-                if (f * Time.deltaTime < 0.2f) {
+                if (loserFrames * Time.deltaTime < 0.2f) {
 
                     if (SoundController.Instance.IsOpen && !SoundController.Instance.loser.isPlaying) {
                         SoundController.Instance.loser.Play();
@@ -342,10 +342,10 @@ public class PlayerControl : MonoBehaviour {
                     gameAni = false;
                     renderer.sprite = data.Roles[roleNum].roleColors[colorNum].loser;
                 }
-                f++;
+                loserFrames++;
             }
-            if (f * Time.deltaTime > 2.5f) {
-                f = 0;
+            if (loserFrames * Time.deltaTime > 2.5f) {
+                loserFrames = 0;
                 isJudgeNum = false;
                 gameAni = true;
                 if (center.state == KinfeState.attack) {
@@ -475,12 +475,12 @@ public class PlayerControl : MonoBehaviour {
 
     }
 
-    public IEnumerator WeaponSProp(int i) {
+    public IEnumerator WeaponSProp(int num) {
 
         InGame.instance.weaponText.gameObject.SetActive(true);
-        InGame.instance.weaponText.text = i + "";
+        InGame.instance.weaponText.text = num + "";
         InGame.instance.weaponText.transform.position = Camera.main.WorldToScreenPoint(new Vector3(transform.position.x, transform.position.y + 1, 1));
-        while (i>0) {
+        while (num>0) {
 
 
             GameObject game = Instantiate(data.kinfes[armsNum].kinfePrb);
@@ -496,7 +496,7 @@ public class PlayerControl : MonoBehaviour {
             kinfe.IsRig = false;
             KinfeControl.IsSettingPos = true;
             game.transform.parent = center.transform;
-            i--;
+            num--;
             yield return new WaitForSeconds(0.2f);
         }
         InGame.instance.weaponText.gameObject.SetActive(false);

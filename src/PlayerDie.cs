@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class PlayerDie : MonoBehaviour {
 
-    float f;
+    float frames;
     // Update is called once per frame
     void Update() {
-        f++;
-        if (f * Time.deltaTime > 0.8f) {
+        frames++;
+        if (frames * Time.deltaTime > 0.8f) {
             if (transform.parent.tag == "Player") {
 
                 GameManager.instance.IsGameOver = true;

@@ -19,7 +19,7 @@ public class SignInPanel : MonoBehaviour
     /// Latch used while rebuilding the strip so that only the first unclaimed day after the last
     /// claimed one gets its Button component enabled; reset to false at the start of every Init.
     /// </summary>
-    private bool isTure;
+    private bool isNextDayOpen;
     /// <summary>
     /// 0 until day seven of the first week is claimed, then 1 from then on. It is read from and
     /// written to the isNextWeek preference and picks between the two reward tables in every claim
@@ -76,7 +76,7 @@ public class SignInPanel : MonoBehaviour
         // of the ad started in OnPowerfulClick arrives through it.
         MsgDispatcher.AddEventListener("Ads_RewardShowPlay", OnPowerfulDispose);
         AdsInint();
-        isTure = false;
+        isNextDayOpen = false;
         grade = FindObjectOfType<GradeControl>();
         isNextWeek = PlayerPrefs.GetInt("isNextWeek");
         // An empty Time means nothing has ever been claimed: only day one is made clickable and
@@ -141,10 +141,10 @@ public class SignInPanel : MonoBehaviour
             for (int a = i + 1; a < transform.GetChild(1).childCount; a++)
             {
                 transform.GetChild(1).GetChild(a).GetComponent<Button>().interactable = true;
-                if (JudgeTime() && isTure == false)
+                if (JudgeTime() && isNextDayOpen == false)
                 {
                     transform.GetChild(1).GetChild(a).GetComponent<Button>().enabled = true;
-                    isTure = true;
+                    isNextDayOpen = true;
                     // For the seventh child the child 3 object is left as it is.
                     if (a == 6)
                     {
@@ -285,14 +285,14 @@ public class SignInPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// i is the 1-based day number. The first week grants gold, EX or an unlock flag (Arms2, Role1
+    /// day is the 1-based day number. The first week grants gold, EX or an unlock flag (Arms2, Role1
     /// or Arms6 set to 1), and later weeks grant only gold and EX. No date check is made here: Init
     /// enables only the next day's button, and SignInControl disables it after the claim.
     /// </summary>
-    public void OnSignInClick(int i)
+    public void OnSignInClick(int day)
     {
         SdkTools.ReporterManager.Instance.TrackEvent("Sign_Normal_Click", string.Empty, string.Empty);
-        switch (i)
+        switch (day)
         {
             case 1:
                 if (isNextWeek == 0)
@@ -303,7 +303,7 @@ public class SignInPanel : MonoBehaviour
                 {
                     SettingGold(30);
                 }
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 2:
                 if (isNextWeek == 0)
@@ -314,7 +314,7 @@ public class SignInPanel : MonoBehaviour
                 {
                     SettingGrade(10);
                 }
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 3:
                 if (isNextWeek == 0)
@@ -326,7 +326,7 @@ public class SignInPanel : MonoBehaviour
                     SettingGold(40);
 
                 }
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 4:
                 if (isNextWeek == 0)
@@ -340,7 +340,7 @@ public class SignInPanel : MonoBehaviour
                     SettingGrade(20);
                     SettingGold(20);
                 }
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 5:
                 if (isNextWeek == 0)
@@ -355,7 +355,7 @@ public class SignInPanel : MonoBehaviour
                 }
                
                 grade.Init();
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 6:
                 if (isNextWeek == 0)
@@ -367,7 +367,7 @@ public class SignInPanel : MonoBehaviour
                     SettingGrade(20);
                 }
                 grade.Init();
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 7:
                 if (isNextWeek == 0)
@@ -380,7 +380,7 @@ public class SignInPanel : MonoBehaviour
                     SettingGrade(30);
 
                 }
-                SignInControl(i);
+                SignInControl(day);
                 // SignInControl has just stored Index 6. Overwriting it with -1 and setting
                 // isNextWeek makes the next Init on a new day restart the strip with the second
                 // table.
@@ -418,18 +418,18 @@ public class SignInPanel : MonoBehaviour
     {
         if (parms.Length > 0)
         {
-            string str = parms[0] as string;
-            if (str == SdkTools.AdsDefine.SlotIdDefine.rewardId3)
+            string adsId = parms[0] as string;
+            if (adsId == SdkTools.AdsDefine.SlotIdDefine.rewardId3)
             {
                 SdkTools.AdsManager.Instance.LoadRewardAds(SdkTools.AdsDefine.SlotIdDefine.rewardId3);
-                if (!Convert.ToBoolean(parms[1]) || (str != SdkTools.AdsDefine.SlotIdDefine.rewardId3))
+                if (!Convert.ToBoolean(parms[1]) || (adsId != SdkTools.AdsDefine.SlotIdDefine.rewardId3))
                 {
                     SdkTools.ReporterManager.Instance.TrackEvent("Ad_Video_Fail_Times", string.Empty, string.Empty);
                    
                     return;
                 }
                
-                SdkTools.ReporterManager.Instance.TrackEvent("Ad_Real_Show", str, string.Empty);
+                SdkTools.ReporterManager.Instance.TrackEvent("Ad_Real_Show", adsId, string.Empty);
                 SdkTools.ReporterManager.Instance.TrackEvent("Ad_Video_Success_Times", string.Empty, string.Empty);
             }
             
@@ -443,15 +443,15 @@ public class SignInPanel : MonoBehaviour
         // day is normally Index + 2. Only a fresh player stays at Index + 1, because their unset
         // Index reads as 0 while day one is still interactable. Examples: fresh gives 1; Index 3
         // gives 5; Index -1 gives 0 + 1 = 1.
-        int i = PlayerPrefs.GetInt("Index") + 1;
+        int day = PlayerPrefs.GetInt("Index") + 1;
         if (!transform.GetChild(1).GetChild(0).GetComponent<Button>().interactable || PlayerPrefs.GetInt("Index") == -1)
         {
-            i++;
+            day++;
         }
 
         // Same slots as OnSignInClick with larger amounts; the unlock flags on days two, three and
         // seven are the same.
-        switch (i)
+        switch (day)
         {
             case 1:
 
@@ -464,7 +464,7 @@ public class SignInPanel : MonoBehaviour
                     SettingGold(90);
 
                 }
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 2:
                 if (isNextWeek == 0)
@@ -475,7 +475,7 @@ public class SignInPanel : MonoBehaviour
                 {
                     SettingGrade(30);
                 }
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 3:
                 if (isNextWeek == 0)
@@ -487,7 +487,7 @@ public class SignInPanel : MonoBehaviour
                     SettingGold(120);
 
                 }
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 4:
                 if (isNextWeek == 0)
@@ -502,7 +502,7 @@ public class SignInPanel : MonoBehaviour
                     SettingGold(60);
 
                 }
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 5:
                 if (isNextWeek == 0)
@@ -516,7 +516,7 @@ public class SignInPanel : MonoBehaviour
 
                 }
                 grade.Init();
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 6:
                 if (isNextWeek == 0)
@@ -528,7 +528,7 @@ public class SignInPanel : MonoBehaviour
                     SettingGrade(60);
                 }
                 grade.Init();
-                SignInControl(i);
+                SignInControl(day);
                 break;
             case 7:
                 if (isNextWeek == 0)
@@ -541,7 +541,7 @@ public class SignInPanel : MonoBehaviour
                     SettingGrade(90);
 
                 }
-                SignInControl(i);
+                SignInControl(day);
                 PlayerPrefs.SetInt("Index", -1);
                 isNextWeek = 1;
                 PlayerPrefs.SetInt("isNextWeek", 1);
@@ -550,26 +550,26 @@ public class SignInPanel : MonoBehaviour
         }
     }
     /// <summary>
-    /// Marks day i (1-based) as claimed, records i - 1 as the new Index along with the claim time,
+    /// Marks day (1-based) as claimed, records day - 1 as the new Index along with the claim time,
     /// and disables the ad button. Together these block another claim until JudgeTime sees a new
     /// date. The seventh day uses its child 3 object and enterSpirte2; the others use child 4 and
     /// enterSpirte.
     /// </summary>
-    void SignInControl(int i)
+    void SignInControl(int day)
     {
-        if (i == 7)
+        if (day == 7)
         {
-            transform.GetChild(1).GetChild(i - 1).GetComponent<Button>().interactable = false;
-            transform.GetChild(1).GetChild(i - 1).GetChild(3).gameObject.SetActive(true);
-            transform.GetChild(1).GetChild(i - 1).GetComponent<Image>().sprite = enterSpirte2;
+            transform.GetChild(1).GetChild(day - 1).GetComponent<Button>().interactable = false;
+            transform.GetChild(1).GetChild(day - 1).GetChild(3).gameObject.SetActive(true);
+            transform.GetChild(1).GetChild(day - 1).GetComponent<Image>().sprite = enterSpirte2;
         }
         else
         {
-            transform.GetChild(1).GetChild(i - 1).GetComponent<Button>().interactable = false;
-            transform.GetChild(1).GetChild(i - 1).GetComponent<Image>().sprite = enterSpirte;
-            transform.GetChild(1).GetChild(i - 1).GetChild(4).gameObject.SetActive(true);
+            transform.GetChild(1).GetChild(day - 1).GetComponent<Button>().interactable = false;
+            transform.GetChild(1).GetChild(day - 1).GetComponent<Image>().sprite = enterSpirte;
+            transform.GetChild(1).GetChild(day - 1).GetChild(4).gameObject.SetActive(true);
         }
-        PlayerPrefs.SetInt("Index", i - 1);
+        PlayerPrefs.SetInt("Index", day - 1);
         // Written in the current culture's format and read back by DateTime.Parse in JudgeTime, so
         // both must run under the same culture.
         PlayerPrefs.SetString("Time", DateTime.Now.ToString());

@@ -60,10 +60,10 @@ public class WallContral : MonoBehaviour {
     }
 
 
-    public void MoveWalls(int a,bool ismove)
+    public void MoveWalls(int stage,bool isMove)
     {
-        i = a;
-        IsMove = ismove;
+        i = stage;
+        IsMove = isMove;
         // Each call adds another repeating invoke; CancelInvoke by name removes all of them once a
         // target is reached.
         InvokeRepeating("InvokChange",0.1f,0.4f);
