@@ -74,9 +74,9 @@ public class GameManager : MonoBehaviour
                 leader.GetComponent<Leader>().kinfeSubNum = kinfeIndex;
                 nameList.RemoveAt(oneNameNum);
 
-                int index = Random.Range(0, data.Roles.Length);
-                int index2 = Random.Range(0, data.Roles[index].roleColors.Count);
-                leader.GetComponent<Leader>().leaders.GetComponent<SpriteRenderer>().sprite = data.Roles[index].roleColors[index2].defense;
+                int roleIndex = Random.Range(0, data.Roles.Length);
+                int colorIndex = Random.Range(0, data.Roles[roleIndex].roleColors.Count);
+                leader.GetComponent<Leader>().leaders.GetComponent<SpriteRenderer>().sprite = data.Roles[roleIndex].roleColors[colorIndex].defense;
 
                 leader.GetComponent<Leader>().leaders.gameObject.layer = leader.layer;
 
@@ -84,11 +84,11 @@ public class GameManager : MonoBehaviour
                 {
                     Destroy(leader.transform.GetChild(2).GetChild(0).gameObject);
                 }
-                GameObject defense = Instantiate(data.Roles[0].defense[index2], leader.transform.GetChild(2));
+                GameObject defense = Instantiate(data.Roles[0].defense[colorIndex], leader.transform.GetChild(2));
                 defense.transform.position = leader.transform.GetChild(2).position;
 
-                leader.GetComponent<Leader>().roleColorNum = index2;
-                leader.GetComponent<Leader>().roleSpriteNum = index;
+                leader.GetComponent<Leader>().roleColorNum = colorIndex;
+                leader.GetComponent<Leader>().roleSpriteNum = roleIndex;
                 leader.GetComponent<Leader>().kinfeNum = kinfeIndex;
 
                 if (DiffOneNum < data.levels[LevelNum].LevelDiffOneNum)

@@ -616,11 +616,11 @@ public class KinfeControl : MonoBehaviour {
                 center = transform.parent.GetComponent<CenterPos>();
             }
 		}
-		string name = center.kinfeName;
-		if (gameObject.name!=name)
+		string kinfeName = center.kinfeName;
+		if (gameObject.name!=kinfeName)
 		{
 			ObjectManager.Instance.RecyleOneObject (this.gameObject);
-			GameObject go=ObjectManager.Instance.GetOneObjectName(name);
+			GameObject go=ObjectManager.Instance.GetOneObjectName(kinfeName);
 			go.transform.position=transform.position;
 			go.layer=other.gameObject.layer;
 			KinfeControl kinfe = go.GetComponent<KinfeControl>();

@@ -43,30 +43,30 @@ public class NodeControl : MonoBehaviour
     {
         for (int i = 0; i < nodeNum; i++)
         {
-            var num = Random.Range(0, transform.childCount);
-            if (transform.GetChild(num).gameObject.activeSelf)
+            var index = Random.Range(0, transform.childCount);
+            if (transform.GetChild(index).gameObject.activeSelf)
             {
                 i--;
             }
             else
             {
-                transform.GetChild(num).gameObject.SetActive(true);
+                transform.GetChild(index).gameObject.SetActive(true);
             }
         }
     }
 
     public Transform RandomOneLeaderNode()
     {
-        int num = Random.Range(0, LeaderNums.Count);
-        int i = LeaderNums[num];
-        LeaderNums.RemoveAt(num);
+        int index = Random.Range(0, LeaderNums.Count);
+        int i = LeaderNums[index];
+        LeaderNums.RemoveAt(index);
         return LeaderNode.transform.GetChild(i);
     }
     public Transform RandomOneObstacleNode()
     {
-        int num = Random.Range(0, ObNums.Count);
-        int i = ObNums[num];
-        ObNums.RemoveAt(num);
+        int index = Random.Range(0, ObNums.Count);
+        int i = ObNums[index];
+        ObNums.RemoveAt(index);
         return ObstacleNode.transform.GetChild(i);
     }
     void Init()

@@ -37,12 +37,12 @@ public class ObjectManager
     //给一个名字从对象池中取游戏对象
     public GameObject GetOneObjectName(string name)
     {
-        string pooltXname = name + "pool";
-        if (!poolDic.ContainsKey(pooltXname))
+        string poolName = name + "pool";
+        if (!poolDic.ContainsKey(poolName))
         {
             CreatePool(name);
         }
-        ObjectPool Op = poolDic[pooltXname];
+        ObjectPool Op = poolDic[poolName];
         return Op.GetObjectFromPool();
     }
 
@@ -50,11 +50,11 @@ public class ObjectManager
     public void RecyleOneObject(GameObject go)
     {
         //每次回收时使用go的name获取到poolX的name
-        string pooltXname = go.name + "pool";
-        //只要这个字典中包含回收对象的对象池pooltXname，那么就将这个回收对象回收到这个对象池中
-        if (poolDic.ContainsKey(pooltXname))
+        string poolName = go.name + "pool";
+        //只要这个字典中包含回收对象的对象池poolName，那么就将这个回收对象回收到这个对象池中
+        if (poolDic.ContainsKey(poolName))
         {
-            ObjectPool Op = poolDic[pooltXname];
+            ObjectPool Op = poolDic[poolName];
             Op.RecyleObjectToPool(go);
         }
         else
@@ -70,10 +70,10 @@ public class ObjectManager
 
     public void RecyleAllObjectByName(string name)
     {
-        string pooltXname = name + "pool";
-        if (poolDic.ContainsKey(pooltXname))
+        string poolName = name + "pool";
+        if (poolDic.ContainsKey(poolName))
         {
-            poolDic[pooltXname].RecyleAllObject();
+            poolDic[poolName].RecyleAllObject();
         }
     }
     public void DestoryDic()

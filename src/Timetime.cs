@@ -169,8 +169,8 @@ public class Timetime : MonoBehaviour
 
                 // Minutes never exceed 2 in a 150 second round, so a fixed leading 0 always gives
                 // two digits.
-                str.Append("0");
-                str.Append(time.Minutes);
+                minuteStr.Append("0");
+                minuteStr.Append(time.Minutes);
 
                 // Seconds are padded only in the windows where the seconds field is below 10:
                 // 120–130 (2:00–2:09), 60–70 (1:00–1:09) and below 10. Example: 125.4 s becomes
@@ -178,7 +178,7 @@ public class Timetime : MonoBehaviour
                 if (targetTime < 130 && targetTime > 120)
                 {
                      
-                    str1.Append("0");
+                    secondStr.Append("0");
                     if (!isLoad)
                     {
                         GameManager.instance.LoadProp(1, 1);
@@ -192,23 +192,23 @@ public class Timetime : MonoBehaviour
                 if (targetTime < 70 && targetTime > 60)
                 {
 
-                    str1.Append("0");
+                    secondStr.Append("0");
                 }
 
                 if (targetTime < 10)
                 {
-                    str1.Append("0");
+                    secondStr.Append("0");
                 }
-                str1.Append(time.Seconds);
-                timeText.text = str.ToString();
-                SeText.text = str1.ToString();
+                secondStr.Append(time.Seconds);
+                timeText.text = minuteStr.ToString();
+                SeText.text = secondStr.ToString();
                 // Both builders are reused every frame and emptied by setting Length to 0.
-                str.Length = 0;
-                str1.Length = 0;
+                minuteStr.Length = 0;
+                secondStr.Length = 0;
             }
         }
 
     }
-    StringBuilder str = new StringBuilder();
-    StringBuilder str1 = new StringBuilder();
+    StringBuilder minuteStr = new StringBuilder();
+    StringBuilder secondStr = new StringBuilder();
 }
