@@ -95,7 +95,7 @@ public class CoolPanel : MonoBehaviour
 		luckText.text = string.Empty;
 		changeColorNum = 0;
 		roleColorImage.sprite = roleColorSprites[0];
-		roleEnterBtn.GetComponent<Button>().interactable = false;
+		roleEnterBtn.interactable = false;
 		roleEnterBtn.gameObject.SetActive(true);
 		RoleBuyBtn.gameObject.SetActive(false);
 		armsEnterBtn.gameObject.SetActive(true);
@@ -116,8 +116,8 @@ public class CoolPanel : MonoBehaviour
 	{
 		armsBtn.transform.GetChild(1).gameObject.SetActive(false);
 		roleBtn.transform.GetChild(1).gameObject.SetActive(true);
-		armsPanel.gameObject.SetActive(false);
-		rolePanel.gameObject.SetActive(true);
+		armsPanel.SetActive(false);
+		rolePanel.SetActive(true);
 		OnSelectRoleClick(0);
 		SdkTools.ReporterManager.Instance.TrackEvent("Changes_Role_Show", string.Empty, string.Empty);
 	}
@@ -126,8 +126,8 @@ public class CoolPanel : MonoBehaviour
 	{
 		roleBtn.transform.GetChild(1).gameObject.SetActive(false);
 		armsBtn.transform.GetChild(1).gameObject.SetActive(true);
-		rolePanel.gameObject.SetActive(false);
-		armsPanel.gameObject.SetActive(true);
+		rolePanel.SetActive(false);
+		armsPanel.SetActive(true);
 		OnSelectArmsClick(0);
 		SdkTools.ReporterManager.Instance.TrackEvent("Changes_Weapon_Show", string.Empty, string.Empty);
 	}
@@ -154,14 +154,14 @@ public class CoolPanel : MonoBehaviour
 			luckText.text = "Unlock ";
 			roleNum = index;
 			hintText.text = "Nothing";
-			roleEnterBtn.GetComponent<Button>().interactable = true;
+			roleEnterBtn.interactable = true;
 			return;
 		}
 		if (PlayerPrefs.GetInt("Role" + index) == 1)
 		{
 			roleNum = index;
 			RoleSelect(index);
-			roleEnterBtn.GetComponent<Button>().interactable = true;
+			roleEnterBtn.interactable = true;
 			luckText.text = "Unlock";
 			return;
 		}
@@ -175,7 +175,7 @@ public class CoolPanel : MonoBehaviour
 		}
 		else
 		{
-			roleEnterBtn.GetComponent<Button>().interactable = false;
+			roleEnterBtn.interactable = false;
 		}
 	}
 
@@ -303,13 +303,13 @@ public class CoolPanel : MonoBehaviour
 			luckText.text = "Unlock ";
 			armsNum = index;
 			hintText.text = "Opening fireworks+3";
-			armsEnterBtn.GetComponent<Button>().interactable = true;
+			armsEnterBtn.interactable = true;
 		}
 		else if (PlayerPrefs.GetInt("Arms" + index) == 1)
 		{
 			armsNum = index;
 			ArmsSelect(index);
-			armsEnterBtn.GetComponent<Button>().interactable = true;
+			armsEnterBtn.interactable = true;
 			luckText.text = "Unlock ";
 		}
 		else
@@ -324,7 +324,7 @@ public class CoolPanel : MonoBehaviour
 			}
 			else
 			{
-				armsEnterBtn.GetComponent<Button>().interactable = false;
+				armsEnterBtn.interactable = false;
 			}
 		}
 	}

@@ -485,10 +485,10 @@ public class InGame : MonoBehaviour
         // The triple button is usable only if a reward ad is ready when the round starts.
         if(! SdkTools.AdsManager.Instance.IsRewardReady(SdkTools.AdsDefine.SlotIdDefine.rewardId2))
         {
-            powerfulBtn.GetComponent<Button>().interactable = false;
+            powerfulBtn.interactable = false;
         }else
         {
-            powerfulBtn.GetComponent<Button>().interactable = true;
+            powerfulBtn.interactable = true;
 
         }
       

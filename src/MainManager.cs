@@ -262,11 +262,11 @@ public class MainManager : MonoBehaviour
 
 		if (!SdkTools.AdsManager.Instance.IsRewardReady(SdkTools.AdsDefine.SlotIdDefine.rewardId1))
 		{
-			powerfulBtn.GetComponent<Button>().interactable = false;
+			powerfulBtn.interactable = false;
 		}
 		else
 		{
-			powerfulBtn.GetComponent<Button>().interactable = true;
+			powerfulBtn.interactable = true;
 		}
 	}
 
@@ -393,7 +393,7 @@ public class MainManager : MonoBehaviour
 					Debug.Log("播放完成");
 					isPowerful = true;
 					InitStartGameSprite();
-					powerfulBtn.GetComponent<Button>().interactable = false;
+					powerfulBtn.interactable = false;
 					SdkTools.ReporterManager.Instance.TrackEvent("Ad_Real_Show", adsID, "");
 					SdkTools.ReporterManager.Instance.TrackEvent("Ad_Video_Success_Times", "", "");
 				}

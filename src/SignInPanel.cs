@@ -632,12 +632,12 @@ public class SignInPanel : MonoBehaviour
     {
         if (!SdkTools.AdsManager.Instance.IsRewardReady(SdkTools.AdsDefine.SlotIdDefine.rewardId3))
         {
-            powerfulBtn.GetComponent<Button>().interactable = false;
+            powerfulBtn.interactable = false;
         }
         else
         {
             if (!JudgeTime()) { return; }
-            powerfulBtn.GetComponent<Button>().interactable = true;
+            powerfulBtn.interactable = true;
         }
     }
 }
